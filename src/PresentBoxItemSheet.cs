@@ -1,0 +1,24 @@
+/*
+ * Asset holding gift-box item rows; OnEnable swaps a null row array for an empty one, so dataArray
+ * is not null after load.
+ */
+using UnityEngine;
+
+[System.Serializable]
+public class PresentBoxItemSheet : ScriptableObject
+{
+	public PresentBoxItemSheetData[] dataArray;
+
+	[HideInInspector]
+	[SerializeField]
+	public string SheetName = "";
+	[HideInInspector]
+	[SerializeField]
+	public string WorksheetName = "";
+
+	void OnEnable()
+	{
+		if (this.dataArray == null)
+			this.dataArray = new PresentBoxItemSheetData[0];
+	}
+}
