@@ -84,7 +84,7 @@ public class GameManager : MonoSingleton<GameManager>
         for(int i = 1; i < backgrounds.Length; i++)
             backgrounds[i].gameObject.SetActive(false);
         //게임 보드 초기화
-        GameBoardManager.Instance.SetBoardData(currentSong.song);
+        GameBoardManager.Instance.SetBoardData(currentSong.song, currentSong.song.modeList[ModeType.Star].line);
     }
 
     public void GameOver(int gameOverRow)

@@ -46,7 +46,7 @@ public class LobbySongButton : DynamicScrollItem<SongData>
     [SerializeField] private LockUI lockUI;
     [SerializeField] private RankChangeUI rankChangeUI;
 
-    public override void SetData(SongData songData, int index, DynamicScroll<SongData> parentScroll)
+    public override void SetData(SongData songData, int index, DynamicScroll<SongData> parentScroll = null)
     {
         base.SetData(songData, index, parentScroll);
         // Stored before Refresh because each helper reads the song from this field.

@@ -7,7 +7,7 @@ public class RewardInfo
 	public int amount;
 	public int extraID;
 
-	public RewardInfo(RewardType reward, int amount, int extraID)
+	public RewardInfo(RewardType reward, int amount, int extraID = -1)
 	{
 		this.reward = reward;
 		this.amount = amount;

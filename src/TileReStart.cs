@@ -15,7 +15,7 @@ public class TileReStart : Tile
     {
         base.Init();
         canvas.alpha = 1;
-        // Indexed by the DifficultyType value, so difficultySprite needs an entry for every mode
+        // Indexed by the ModeType value, so difficultySprite needs an entry for every mode
         // in use.
         tileImage.sprite = difficultySprite[(int)MonoSingleton<GameManager>.Instance.currentMode.type];
     }

@@ -20,16 +20,15 @@ public class TileStart : Tile
     public void SetStartData(GameMode mode)
     {
         this.mode = mode;
-        // The key is built from the enum name, for example Game_Mode_Normal for
-        // DifficultyType.Normal.
+        // The key is built from the enum name, for example Game_Mode_Star for ModeType.Star.
         MonoSingleton<LocalizingStringManager>.Instance.SetLangValue(difficultyText, string.Format("Game_Mode_{0}", mode.type.ToString()));
         // Both sprite arrays are indexed by the enum value, so each needs an entry for every mode
         // in use.
         tileImage.sprite = difficultySprite[(int)mode.type];
         speedIcon.sprite = speedIconSprite[(int)mode.type];
         speedIcon.SetNativeSize();
-        // The extra speed text shows for every mode except Normal.
-        if(mode.type == DifficultyType.Normal)
+        // The extra speed text shows for every mode except the slow Star mode.
+        if(mode.type == ModeType.Star)
             moreFasterText.gameObject.SetActive(false);
         else
             moreFasterText.gameObject.SetActive(true);

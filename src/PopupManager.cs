@@ -1,0 +1,84 @@
+/*
+ * Opens popups from their prefabs (Prefabs/Popups/<PopupType>) as a stack over the back block,
+ * closes the top one, and closes it on a back-block click or the back key where the popup allows.
+ * The back key with no popup in the lobby asks to quit the game.
+ */
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class PopupManager : MonoSingleton<PopupManager>
+{
+    private List<Popup> popups = new List<Popup>();
+
+    public Popup Open(PopupType type, Action closeEvent = null)
+    {
+        Popup popup = Instantiate(Resources.Load<GameObject>("Prefabs/Popups/" + type.ToString()), this.transform).GetComponent<Popup>();
+        popup.type = type;
+        popup.closeEvent = closeEvent;
+        this.popups.Add(popup);
+
+        SetBackBlock();
+        popup.PlayOpenAnimation();
+        popup.OnPopupShow();
+        return popup;
+    }
+
+    public void Close()
+    {
+        Popup popup = GetCurrentPopup();
+        if (popup == null)
+        {
+            return;
+        }
+        this.popups.Remove(popup);
+        Destroy(popup.gameObject);
+        SetBackBlock();
+    }
+
+    public void CloseByBackBlock()
+    {
+        Popup popup = GetCurrentPopup();
+        if (popup != null && popup.useBackBlockClose)
+        {
+            popup.OnPopupClose();
+        }
+    }
+
+    public Popup GetCurrentPopup()
+    {
+        return this.popups.Count > 0 ? this.popups[this.popups.Count - 1] : null;
+    }
+
+    private void SetBackBlock()
+    {
+        Popup popup = GetCurrentPopup();
+        BackBlocking backBlocking = MonoSingleton<BackBlocking>.Instance;
+        backBlocking.gameObject.SetActive(popup != null);
+        if (popup != null)
+        {
+            backBlocking.SetBackBlock(popup);
+        }
+    }
+
+    void Update()
+    {
+        if (!Input.GetKeyDown(KeyCode.Escape))
+        {
+            return;
+        }
+
+        Popup popup = GetCurrentPopup();
+        if (popup != null)
+        {
+            if (popup.canBackButtonClose)
+            {
+                popup.OnPopupClose();
+            }
+        }
+        else if (MonoSingleton<SceneControlManager>.Instance.currentSceneType == SceneType.Lobby)
+        {
+            (Open(PopupType.PopupCommon) as PopupCommon).SetData(QuestionMessageType.Quit_Game, Application.Quit);
+        }
+    }
+}
