@@ -131,8 +131,13 @@ namespace DG.Tweening
             }, duration);
         }
 
-        /// <summary>DOScale with From(): runs from the given value back to the current one.</summary>
-        public static Tweener From(this Tweener tween) { ((ScaleTweener)tween).from = true; return tween; }
+        /// <summary>DOScale with From(): jumps to the given value now and runs back to the current one.</summary>
+        public static Tweener From(this Tweener tween)
+        {
+            ((ScaleTweener)tween).from = true;
+            tween.Goto(0);
+            return tween;
+        }
     }
 
     internal sealed class ScaleTweener : Tweener

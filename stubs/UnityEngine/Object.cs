@@ -21,11 +21,12 @@ namespace UnityEngine
         public override bool Equals(object o) => o is Object u ? this == u : o is null && IsNull(this);
         public override int GetHashCode() => base.GetHashCode();
 
-        /// <summary>Copies a GameObject (or a component's GameObject) by building its prefab description again.</summary>
+        /// <summary>Copies a GameObject (or a component's GameObject) by building its prefab description again;
+        /// a placeholder made without one is copied as the same components.</summary>
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             GameObject source = original as GameObject ?? (original as Component).gameObject;
-            GameObject copy = PrefabBuilder.Build(source.source, parent, true);
+            GameObject copy = PrefabBuilder.Build(source.source ?? PrefabBuilder.Describe(source), parent, true);
             copy.name = source.name + "(Clone)";
             return original is GameObject ? copy as T : copy.GetComponent(original.GetType()) as T;
         }
@@ -71,16 +72,16 @@ namespace UnityEngine
         }
 
         public T AddComponent<T>() where T : Component => AddComponent(typeof(T)) as T;
-        public Component AddComponent(Type type) => AddComponent(type, null);
-        internal Component AddComponent(Type type, Action<Component> setup)
+        public Component AddComponent(Type type)
         {
             foreach (RequireComponent req in type.GetCustomAttributes<RequireComponent>(true))
                 if (GetComponent(req.type) == null) AddComponent(req.type);
             var component = (Component)Activator.CreateInstance(type, true);
             component.gameObject = this;
             components.Add(component);
-            setup?.Invoke(component);
-            if (activeInHierarchy) Engine.Activate(component);
+            if (!activeInHierarchy) return component;
+            PrefabBuilder.FillPlaceholders(new[] { component });
+            Engine.Activate(component);
             return component;
         }
 

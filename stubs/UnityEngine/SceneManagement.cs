@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.SceneManagement: loading a scene by name drops the objects of the old
 // scene (all but DontDestroyOnLoad ones) and builds the new one from Scenes/<name>.json beside the
 // program, the layout the host gives each scene; without a file, a root with the Scene<name>
-// component. Written for this project.
+// component, its sceneType set to the scene's name. Written for this project.
 using System;
 using System.IO;
 using System.Linq;
@@ -20,10 +20,17 @@ namespace UnityEngine.SceneManagement
                 Engine.Unload(g);
             activeScene = name;
             string file = Path.Combine(root, name + ".json");
+            JsonObject scene;
             if (File.Exists(file))
-                PrefabBuilder.Build(JsonNode.Parse(File.ReadAllText(file)) as JsonObject, null, true);
+                scene = JsonNode.Parse(File.ReadAllText(file)) as JsonObject;
             else
-                new GameObject(name).AddComponent(AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).First(t => t.Name == "Scene" + name));
+            {
+                Type type = PrefabBuilder.Find("Scene" + name);
+                var component = new JsonObject { ["type"] = type.Name };
+                if (type.GetField("sceneType") != null) component["sceneType"] = name;
+                scene = new JsonObject { ["name"] = name, ["components"] = new JsonArray(component) };
+            }
+            PrefabBuilder.Build(scene, null, true);
         }
 
         public static AsyncOperation LoadSceneAsync(string name)

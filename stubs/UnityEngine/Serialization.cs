@@ -124,7 +124,7 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         /// <summary>The file that holds the preferences; the host and tests may point it elsewhere.</summary>
-        public static string path = Path.Combine(Environment.CurrentDirectory, "PlayerPrefs.json");
+        public static string path = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.json");
 
         static JsonObject Read() => File.Exists(path) ? JsonNode.Parse(File.ReadAllText(path)) as JsonObject : new JsonObject();
         public static string GetString(string key, string defaultValue = "") => Read()[key]?.GetValue<string>() ?? defaultValue;
