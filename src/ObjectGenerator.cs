@@ -47,6 +47,7 @@ public class ObjectGenerator : MonoSingleton<ObjectGenerator>
     private GameObject CreateObject(GameObject prefab, Transform parent)
     {
         GameObject obj = Instantiate(prefab, parent);
+        obj.SetActive(true);
         this.prefabOfObject[obj] = prefab;
         return obj;
     }

@@ -1,7 +1,8 @@
 /*
  * Opens popups from their prefabs (Prefabs/Popups/<PopupType>) as a stack over the back block,
  * closes the top one, and closes it on a back-block click or the back key where the popup allows.
- * The back key with no popup in the lobby asks to quit the game.
+ * A popup whose prefab does not allow overlapping is not opened again while one of its type is
+ * open: the open one is handed back. The back key with no popup in the lobby asks to quit the game.
  */
 using System;
 using System.Collections.Generic;
@@ -13,7 +14,14 @@ public class PopupManager : MonoSingleton<PopupManager>
 
     public Popup Open(PopupType type, Action closeEvent = null)
     {
-        Popup popup = Instantiate(Resources.Load<GameObject>("Prefabs/Popups/" + type.ToString()), this.transform).GetComponent<Popup>();
+        GameObject prefab = Resources.Load<GameObject>("Prefabs/Popups/" + type.ToString());
+        Popup opened = this.popups.Find(p => p.type == type);
+        if (opened != null && !prefab.GetComponent<Popup>().canOverlapPopup)
+        {
+            return opened;
+        }
+
+        Popup popup = Instantiate(prefab, this.transform).GetComponent<Popup>();
         popup.type = type;
         popup.closeEvent = closeEvent;
         this.popups.Add(popup);
@@ -48,6 +56,12 @@ public class PopupManager : MonoSingleton<PopupManager>
     public Popup GetCurrentPopup()
     {
         return this.popups.Count > 0 ? this.popups[this.popups.Count - 1] : null;
+    }
+
+    // The back block starts active, so that it registers itself, and is hidden until a popup opens.
+    void Start()
+    {
+        SetBackBlock();
     }
 
     private void SetBackBlock()
