@@ -1,6 +1,6 @@
 /*
  * Switches scenes: fades out with the chosen loading panel, hides the old scene, loads the new one
- * by its SceneType name, shows it and fades back in.
+ * by its SceneType name, closing the popups left open, shows it and fades back in.
  */
 using System.Collections;
 using UnityEngine;
@@ -29,6 +29,12 @@ public class SceneControlManager : MonoSingleton<SceneControlManager>
         if (this.currentScene != null)
         {
             this.currentScene.OnSceneHide();
+        }
+
+        // Popups belong to the scene they were opened over.
+        while (PopupManager.Instance.GetCurrentPopup() != null)
+        {
+            PopupManager.Instance.Close();
         }
 
         // The new scene's SceneClass.Awake registers it as currentScene and currentSceneType.

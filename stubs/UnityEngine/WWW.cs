@@ -20,8 +20,12 @@ namespace UnityEngine
         public string error { get; private set; }
         public string text { get; private set; }
 
+        /// <summary>A setting: when set, every request keeps its path and goes to this server instead.</summary>
+        public static Uri server;
+
         public WWW(string url, WWWForm form)
         {
+            if (server != null) url = new Uri(server, new Uri(url).PathAndQuery).ToString();
             task = Task.Run(async () =>
             {
                 try
