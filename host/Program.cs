@@ -100,10 +100,11 @@ static class Program
     /// <summary>Names a clickable object as `show` prints it: the n-th of its name is name#n.</summary>
     static string Key(GameObject g, List<GameObject> clickables)
     {
-        int n = clickables.Where(c => c.name == g.name).ToList().IndexOf(g) + 1;
-        string name = g.name.Replace("(Clone)", "");
-        return n > 1 ? name + "#" + n : name;
+        int n = clickables.Where(c => Name(c) == Name(g)).ToList().IndexOf(g) + 1;
+        return n > 1 ? Name(g) + "#" + n : Name(g);
     }
+
+    static string Name(GameObject g) => g.name.Replace("(Clone)", "");
 
     static GameObject Find(string key)
     {
@@ -127,7 +128,7 @@ static class Program
         var clickables = Reachable(screen);
         foreach (var (g, depth) in screen)
         {
-            string item = clickables.Contains(g) ? "[" + Key(g, clickables) + State(g) + "]" : g.name.Replace("(Clone)", "") + ":";
+            string item = clickables.Contains(g) ? "[" + Key(g, clickables) + State(g) + "]" : Name(g) + ":";
             Console.WriteLine(new string(' ', 2 + depth * 2) + item + (Label(g) != null ? " " + Label(g) : ""));
         }
 
