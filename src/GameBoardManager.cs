@@ -627,13 +627,14 @@ public class GameBoardManager : MonoSingleton<GameBoardManager>
             return;
         }
         Vector2 touchPos = new Vector2(0,0);
-        // Uses the first touch whose cell holds no tile.
+        float canvasScale = MonoSingleton<UIManager>.Instance.GetCanvasScale();
+        // Uses the first touch whose cell holds no tile, in canvas units like the tile sizes.
         for (int i = 0; i < Input.touchCount; i++)
         {
-            if (GetTouchTIle(Input.GetTouch(i).position) == null)
+            if (GetTouchTIle(Input.GetTouch(i).position / canvasScale) == null)
             {
                 //화면 터치 좌표 변환 계산
-                touchPos = Input.GetTouch(i).position;
+                touchPos = Input.GetTouch(i).position / canvasScale;
                 break;
             }
         }

@@ -28,5 +28,5 @@ public enum QuestionMessageType { Quit_Game }
 public enum SessionStartedAs { FirstLaunch, Relaunched }
 public enum ScrollType { Vertical, Horizontal }
 // Star is the slow mode and Crown the fast one (SongParser); they index the start tile sprites.
-public enum ModeType { Star, Crown, Single }
+public enum ModeType { Star, Crown }
 public enum EffectType { Spread_Move }

@@ -101,7 +101,7 @@ public class GameManager : MonoSingleton<GameManager>
         SoundManager.Instance.PlaySFX("C1");
         // Offset that centres one tile vertically on screen, so the failed row is framed in the
         // middle before the popup opens.
-        float posY = (Screen.height - GameBoardManager.Instance.GetTileHeight()) / 2f;
+        float posY = (Screen.height / UIManager.Instance.GetCanvasScale() - GameBoardManager.Instance.GetTileHeight()) / 2f;
         yield return StartCoroutine(GameBoardManager.Instance.MoveBoardToRow(gameOverRow, posY));
         yield return new WaitForSeconds(2.0f);
         PopupManager.Instance.Open(PopupType.PopupGameOver);
@@ -195,7 +195,6 @@ public class GameManager : MonoSingleton<GameManager>
 
     public void ShowGameResult()
     {
-        PlayerDataManager.Instance.SaveData();
         AdMobManager.Instance.ShowInterstitial();
         AppEventManager.Instance.SendGameEndedAppEvent();
 
@@ -215,6 +214,7 @@ public class GameManager : MonoSingleton<GameManager>
         //게임 결과 창
         PopupGameResult popup = PopupManager.Instance.Open(PopupType.PopupGameResult) as PopupGameResult;
         popup.SetData();
+        PlayerDataManager.Instance.SaveData();
     }
 
     public void ReturnToLobby()

@@ -2,7 +2,7 @@
  * Keeps the player's saved progress in one UserData object, stored as JSON under "UserData" in
  * ObscuredPrefs. It covers jewels, per-song and per-tile unlock counts, best scores and tiers,
  * favourites, play counts and the daily ad limit. Awake loads the data and runs Init, which resets
- * the daily ad count on a new day, detects a first launch and stamps the last connect time.
+ * the daily ad count on a new day and detects a first launch.
  * Changes stay in memory until SaveData writes them back. Songs and tiles unlock by one rule: the
  * item is free, or its collected count has reached its price in GameDataManager.
  */
@@ -80,8 +80,8 @@ public class PlayerDataManager : MonoSingleton<PlayerDataManager>
     public void Init()
     {
         DateTime now = DateTime.Now;
-        // Must run before SetLastConnectTime, because IsNewDay compares now with the previous
-        // connect time.
+        // IsNewDay compares now with the previous connect time; the title stamps the new one after
+        // the launch events.
         if (IsNewDay())
             userData.DailyAdCount = 0;
 
@@ -96,14 +96,12 @@ public class PlayerDataManager : MonoSingleton<PlayerDataManager>
             if (userData.Jewel == 0)
                 userData.Jewel = 100;
         }
-
-        SetLastConnectTime();
     }
 
     public void SetLastConnectTime()
     {
         DateTime currentDateTime = DateTime.Now;
-        if ((currentDateTime - userData.LastConnectTime).Seconds >= 0)
+        if ((currentDateTime - userData.LastConnectTime).TotalSeconds >= 0)
         {
             userData.LastConnectTime = currentDateTime;
         }

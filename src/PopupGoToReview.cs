@@ -16,11 +16,12 @@ public class PopupGoToReview : Popup
         if(PlayerDataManager.Instance.IsAlreadyReview())
         {
             OnPopupClose();
+            return;
         }
 
-        // Because && binds before ||, this reads as Single mode below tier 3, or Crown mode below
+        // Because && binds before ||, this reads as Star mode below tier 3, or Crown mode below
         // tier 6.
-        if(GameManager.Instance.currentMode.type == ModeType.Single && GameManager.Instance.currentTier < 3
+        if(GameManager.Instance.currentMode.type == ModeType.Star && GameManager.Instance.currentTier < 3
         || GameManager.Instance.currentMode.type == ModeType.Crown && GameManager.Instance.currentTier < 6)
         {
             OnPopupClose();

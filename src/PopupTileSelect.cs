@@ -41,6 +41,7 @@ public class PopupTileSelect : Popup
         }
 
         textTileName.text = tileData.GetTileName();
+        textTileName.color = new Color(textTileName.color.r, textTileName.color.g, textTileName.color.b, 1);
     }
 
     public void ShowTileNameAwhile(TileData tileData)

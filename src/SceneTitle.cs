@@ -53,6 +53,7 @@ public class SceneTitle : SceneClass
 		MonoSingleton<SceneControlManager>.Instance.LoadSceneAsync(SceneType.Lobby, LoadingType.Fade_Title);
 
         MonoSingleton<AppEventManager>.Instance.SendAppEventByLaunch();
+        MonoSingleton<PlayerDataManager>.Instance.SetLastConnectTime();
     }
 
 	public override void SetCurrencyLayer() { MonoSingleton<UIManager>.Instance.HideJewelCurrencyLayer(); }

@@ -32,6 +32,13 @@ public class UIManager : MonoSingleton<UIManager>
         }
     }
 
+    // Screen pixels per canvas unit: DynamicCanvasScaler matches width on tall screens and height
+    // on wide ones, so the smaller ratio applies.
+    public float GetCanvasScale()
+    {
+        return Math.Min(Screen.width / this.referenceResolution.x, Screen.height / this.referenceResolution.y);
+    }
+
     // Screens taller than 2:1 have a notch or rounded corners to keep clear of.
     public bool IsNotchScreen()
     {
