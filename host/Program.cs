@@ -41,7 +41,7 @@ static class Program
         }
     }
 
-    static void Do(string[] words)
+    internal static void Do(string[] words)
     {
         switch (words[0])
         {

@@ -1,0 +1,68 @@
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts the game afresh as the host does, and passes it the host's commands.</summary>
+static class Play
+{
+    static readonly string prefs = Path.Combine(Path.GetTempPath(), "tests-prefs-" + System.Environment.ProcessId + ".json");
+
+    static Play()
+    {
+        WWW.server = LogServer.Start();
+        PlayerPrefs.path = prefs;
+    }
+
+    /// <summary>A new start of the player: with keepSave the last saved progress is loaded.</summary>
+    public static void Start(bool keepSave = false, SystemLanguage language = SystemLanguage.English)
+    {
+        typeof(SceneClass).GetField("isLoadedFirstObject", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        Engine.Reset();
+        GameManager.currentSong = null;
+        LobbyManager.showTileSelectNotice = false;
+        if (!keepSave) File.Delete(prefs);
+        Application.systemLanguage = language;
+        Random.InitState(1);
+        SceneManager.LoadScene("Title");
+        Engine.Run(4);
+    }
+
+    /// <summary>Runs one command of the host (see README), e.g. "click PlayButton" or "tap 1 0".</summary>
+    public static void Do(string line)
+    {
+        Program.Do(line.Split(' '));
+        Assert.Empty(Engine.errors);
+    }
+
+    /// <summary>The song ids the lobby's list shows, top to bottom.</summary>
+    public static int[] SongsListed() => Object.FindObjectOfType<SongListScroll>().GetComponentsInChildren<LobbySongButton>(false)
+        .OrderByDescending(b => ((RectTransform)b.transform).anchoredPosition.y)
+        .Select(b => ((SongData)typeof(LobbySongButton).GetField("songData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(b)).id).ToArray();
+
+    public static PopupType? TopPopup => PopupManager.Instance.GetCurrentPopup()?.type;
+
+    public static T Find<T>(string name = null) where T : Component =>
+        Engine.objects.Where(g => g.activeInHierarchy && (name == null || g.name.Replace("(Clone)", "") == name))
+            .Select(g => g.GetComponent<T>()).FirstOrDefault(c => c);
+}
+
+static class Player
+{
+    /// <summary>Taps, as the host's tap does, the lowest tile still to be played, each frame, until a popup opens.</summary>
+    public static void PlayUntilPopup(float seconds = 120)
+    {
+        for (int frame = 0; frame < seconds * 60 && PopupManager.Instance.GetCurrentPopup() == null; frame++)
+        {
+            var tile = GameBoardManager.Instance.GetComponentsInChildren<Tile>(false)
+                .Where(t => !t.isClearTile && !(t is TileStart) && !(t is TileReStart))
+                .OrderBy(t => t.row).FirstOrDefault();
+            Play.Do(tile != null && GameManager.Instance.isPlaying ? $"tap {tile.row} {tile.col}" : "frames 1");
+        }
+        Play.Do("wait 0.5");
+    }
+}
