@@ -53,16 +53,31 @@ static class Play
 
 static class Player
 {
-    /// <summary>Taps, as the host's tap does, the lowest tile still to be played, each frame, until a popup opens.</summary>
-    public static void PlayUntilPopup(float seconds = 120)
+    public static Tile Lowest => GameBoardManager.Instance.GetComponentsInChildren<Tile>(false)
+        .Where(t => !t.isClearTile && !(t is TileStart) && !(t is TileReStart)).OrderBy(t => t.row).FirstOrDefault();
+
+    /// <summary>From the lobby, plays the first song and taps the start tile in the given lane.</summary>
+    public static void Start(int lane = 0)
     {
-        for (int frame = 0; frame < seconds * 60 && PopupManager.Instance.GetCurrentPopup() == null; frame++)
+        Play.Do("click PlayButton");
+        Play.Do("wait 2");
+        Play.Do("tap 1 " + lane);
+    }
+
+    /// <summary>Taps, as the host's tap does, the lowest tile still to be played each frame, until done or a popup opens.</summary>
+    public static void PlayUntil(System.Func<bool> done = null, float seconds = 120)
+    {
+        for (int frame = 0; frame < seconds * 60 && Play.TopPopup == null && !(done?.Invoke() ?? false); frame++)
         {
-            var tile = GameBoardManager.Instance.GetComponentsInChildren<Tile>(false)
-                .Where(t => !t.isClearTile && !(t is TileStart) && !(t is TileReStart))
-                .OrderBy(t => t.row).FirstOrDefault();
+            var tile = Lowest;
             Play.Do(tile != null && GameManager.Instance.isPlaying ? $"tap {tile.row} {tile.col}" : "frames 1");
         }
-        Play.Do("wait 0.5");
+        if (done == null) Play.Do("wait 0.5");
+    }
+
+    public static void TapRestartTile()
+    {
+        var tile = GameBoardManager.Instance.GetComponentsInChildren<TileReStart>(false).Single();
+        Play.Do($"tap {tile.row} {tile.col}");
     }
 }

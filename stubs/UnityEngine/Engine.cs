@@ -59,7 +59,7 @@ namespace UnityEngine
 
         static IEnumerable<MonoBehaviour> Behaviours() => objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>());
 
-        static void RunStarts()
+        internal static void RunStarts()
         {
             List<MonoBehaviour> pending;
             while ((pending = Behaviours().Where(b => !b.started && b.enabled).ToList()).Count > 0)

@@ -90,6 +90,8 @@ namespace UnityEngine.EventSystems
 
         static bool Send<T>(GameObject target, Action<T> send) where T : class
         {
+            // Input is handled in a frame's Update, so what came up since the last frame has started.
+            Engine.RunStarts();
             var h = Handler<T>(target);
             if (h == null) return false;
             try { send(h); } catch (Exception e) { Engine.Report(e); }
