@@ -63,7 +63,8 @@ public class GameTests
         Player.PlayUntil(() => game.currentTier == 1);
         Assert.Equal(mode.bpm + mode.ppq, GameBoardManager.Instance.goalBPM);
         Assert.Equal(1, player.GetSongTier(0));
-        Player.PlayUntil(() => game.isBonusTime);
+        Player.PlayUntil(() => game.currentTier == TierInfo.oneStepTierSize);
+        game.UpgradeTier(int.MaxValue);
         Assert.Equal(TierInfo.oneStepTierSize, game.currentTier);
     }
 
