@@ -45,10 +45,6 @@ static class Play
         .Select(b => ((SongData)typeof(LobbySongButton).GetField("songData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(b)).id).ToArray();
 
     public static PopupType? TopPopup => PopupManager.Instance.GetCurrentPopup()?.type;
-
-    public static T Find<T>(string name = null) where T : Component =>
-        Engine.objects.Where(g => g.activeInHierarchy && (name == null || g.name.Replace("(Clone)", "") == name))
-            .Select(g => g.GetComponent<T>()).FirstOrDefault(c => c);
 }
 
 static class Player
