@@ -68,7 +68,6 @@ static class Player
             var tile = Lowest;
             Play.Do(tile != null && GameManager.Instance.isPlaying ? $"tap {tile.row} {tile.col}" : "frames 1");
         }
-        if (done == null) Play.Do("wait 0.5");
     }
 
     public static void TapRestartTile()

@@ -90,7 +90,6 @@ namespace UnityEngine.EventSystems
 
         static bool Send<T>(GameObject target, Action<T> send) where T : class
         {
-            // Input is handled in a frame's Update, so what came up since the last frame has started.
             Engine.RunStarts();
             var h = Handler<T>(target);
             if (h == null) return false;
@@ -101,6 +100,8 @@ namespace UnityEngine.EventSystems
         /// <summary>A tap on a button or toggle: true if something took it.</summary>
         public static bool Click(GameObject target)
         {
+            // Input is handled in a frame's Update, so what came up since the last frame has started.
+            Engine.RunStarts();
             if (!target.activeInHierarchy) return false;
             if (target.GetComponent<UI.Selectable>() is UI.Selectable s && s.enabled && s.interactable)
             {
