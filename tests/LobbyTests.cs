@@ -11,7 +11,6 @@ public class LobbyTests
     [Fact]
     public void TitleHandsOverToTheLobbyWithTheStartingJewels()
     {
-        FB.events.Clear();
         Play.Start();
         Assert.Equal(SceneType.Lobby, SceneControlManager.Instance.currentSceneType);
         Assert.Equal(100, player.GetOwnJewel());

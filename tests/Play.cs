@@ -25,6 +25,8 @@ static class Play
         Engine.Reset();
         GameManager.currentSong = null;
         LobbyManager.showTileSelectNotice = false;
+        AudioSource.played.Clear();
+        Facebook.Unity.FB.events.Clear();
         if (!keepSave) File.Delete(prefs);
         Application.systemLanguage = language;
         Random.InitState(1);
@@ -49,8 +51,7 @@ static class Play
 
 static class Player
 {
-    public static Tile Lowest => GameBoardManager.Instance.GetComponentsInChildren<Tile>(false)
-        .Where(t => !t.isClearTile && !(t is TileStart) && !(t is TileReStart)).OrderBy(t => t.row).FirstOrDefault();
+    public static Tile Lowest => GameBoardManager.Instance.GetCurrentTiles().FirstOrDefault();
 
     /// <summary>From the lobby, plays the first song and taps the start tile in the given lane.</summary>
     public static void Start(int lane = 0)

@@ -31,7 +31,6 @@ public class RuleTests
         saved.DailyAdCount = 10;
         saved.LastConnectTime = DateTime.Now.AddDays(-1);
         player.SaveData();
-        FB.events.Clear();
         Play.Start(keepSave: true);
         Assert.True(player.CanViewPopupRewardAd());
         Assert.Contains(FB.events, e => e.name == "DAILY_PLAYER_STATUS");
