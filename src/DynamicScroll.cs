@@ -21,6 +21,7 @@ public abstract class DynamicScroll<T> : ScrollRect
     private Vector2 itemSize;
     private int itemCountInContentRect;
     private int lineCount;
+    private GameObject lastItemObject;
 
     [Header("DynamicScroll")]
     [SerializeField]
@@ -103,6 +104,11 @@ public abstract class DynamicScroll<T> : ScrollRect
             MonoSingleton<ObjectGenerator>.Instance.UnActiveObject(items[i].gameObject);
         }
         items.Clear();
+        if (lastItemObject != null)
+        {
+            MonoSingleton<ObjectGenerator>.Instance.UnActiveObject(lastItemObject);
+            lastItemObject = null;
+        }
 
         int dataIndex = 0;
         // The pool never exceeds the data count, so a short list gets one object per entry.
@@ -120,10 +126,12 @@ public abstract class DynamicScroll<T> : ScrollRect
             dataIndex++;
         }
 
-        // Placed in the slot after the data but kept out of items, so recycling never moves it.
+        // Placed in the slot after the data but kept out of items, so recycling never moves it; the
+        // next SetScroll hands it back with the items.
         if (lastItem != null)
         {
-            RectTransform rectItem = MonoSingleton<ObjectGenerator>.Instance.GenerateObject(lastItem.gameObject, content).GetComponent<RectTransform>();
+            lastItemObject = MonoSingleton<ObjectGenerator>.Instance.GenerateObject(lastItem.gameObject, content);
+            RectTransform rectItem = lastItemObject.GetComponent<RectTransform>();
             rectItem.anchorMin = new Vector2(0f, 1f);
             rectItem.anchorMax = new Vector2(0f, 1f);
             SetItemTransform(rectItem, dataList.Count);

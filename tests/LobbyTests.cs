@@ -28,6 +28,8 @@ public class LobbyTests
         Play.Do("click Favorite");
         Assert.Empty(Play.SongsListed());
         Assert.Contains(Engine.objects, g => g.activeInHierarchy && g.GetComponent<UnityEngine.UI.Text>()?.text == "Tap the heart on a song to add it here.");
+        Play.Do("click Music");
+        Assert.Single(Engine.objects, g => g.activeInHierarchy && g.GetComponent<UnityEngine.UI.Text>()?.text == "More songs coming soon");
     }
 
     [Fact]
