@@ -1,5 +1,5 @@
 /*
- * Opens popups from their prefabs (Prefabs/Popups/<PopupType>) as a stack over the back block,
+ * Opens popups from their prefabs (Prefabs/Popups/<PopupType>) as a stack, the back block just under the top one,
  * closes the top one, and closes it on a back-block click or the back key where the popup allows.
  * A popup whose prefab does not allow overlapping is not opened again while one of its type is
  * open: the open one is handed back. The back key with no popup in the lobby asks to quit the game.
@@ -72,6 +72,10 @@ public class PopupManager : MonoSingleton<PopupManager>
         if (popup != null)
         {
             backBlocking.SetBackBlock(popup);
+            // Just below the current popup: over the popups under it, so only the current one is reached.
+            int index = popup.transform.GetSiblingIndex();
+            Transform block = backBlocking.transform;
+            block.SetSiblingIndex(block.GetSiblingIndex() < index ? index - 1 : index);
         }
     }
 

@@ -105,7 +105,7 @@ public class LobbyTests
         Play.Do("click TileSelect");
         Play.Do("click TileSelectButton#2");
         Assert.Equal(PopupType.PopupWarning, Play.TopPopup);
-        Play.Do("click CloseButton#2");
+        Play.Do("click CloseButton");
         Play.Do("click LockUI");
         Assert.Equal(PopupType.PopupTileBuy, Play.TopPopup);
         Play.Do("click BuyButton");

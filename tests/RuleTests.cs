@@ -68,9 +68,13 @@ public class RuleTests
         Play.Do("click TileSelect");
         var warning = PopupManager.Instance.Open(PopupType.PopupWarning);
         Assert.Same(warning, PopupManager.Instance.Open(PopupType.PopupWarning));
+        Assert.Throws<System.ArgumentException>(() => Play.Do("click TileSelectButton#3"));
         Play.Do("click BackBlocking");
         Assert.Equal(PopupType.PopupTileSelect, Play.TopPopup);
+        Play.Do("click TileSelectButton#3");
+        Assert.Equal(PopupType.PopupWarning, Play.TopPopup);
 
+        Play.Do("back");
         Play.Do("back");
         Player.Start();
         Play.Do("wait 8");
