@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's player services the game calls: Time, Screen, Application,
 // SystemInfo, Debug, Input (touches and keys set by the host), assets (Sprite, AudioClip, Font,
-// TextAsset are blank named placeholders), AudioSource, Animator, Camera, CanvasGroup.
+// TextAsset are blank named placeholders), AudioSource (prints each clip it plays), Animator, Camera, CanvasGroup.
 using System;
 using System.Collections.Generic;
 
@@ -91,6 +91,7 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip)
         {
             played.Add(clip.name);
+            Console.Error.WriteLine("[sound] " + clip.name);
             if (played.Count > 1000) played.RemoveAt(0);
         }
     }
