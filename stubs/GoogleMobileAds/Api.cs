@@ -21,11 +21,10 @@ namespace GoogleMobileAds.Api
     public class BannerView
     {
         readonly string unitId;
-        public bool visible { get; private set; }
         public BannerView(string adUnitId, AdSize size, AdPosition position) { unitId = adUnitId; }
         public void LoadAd(AdRequest request) => Console.Error.WriteLine("[ads] banner load " + unitId);
-        public void Show() { visible = true; Console.Error.WriteLine("[ads] banner show"); }
-        public void Hide() { visible = false; Console.Error.WriteLine("[ads] banner hide"); }
+        public void Show() => Console.Error.WriteLine("[ads] banner show");
+        public void Hide() => Console.Error.WriteLine("[ads] banner hide");
         public float GetHeightInPixels() => 0;
     }
 

@@ -176,7 +176,6 @@ namespace UnityEngine
 
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -184,7 +183,6 @@ namespace UnityEngine
         public bool MoveNext() => keepWaiting;
         public void Reset() { }
     }
-    public class AsyncOperation : YieldInstruction { public bool isDone { get; internal set; } = true; }
 
     public sealed class Coroutine : YieldInstruction
     {
@@ -203,7 +201,6 @@ namespace UnityEngine
             WaitForSeconds _ => Time.time >= waitUntil - 1e-4f,
             Coroutine c => c.done,
             CustomYieldInstruction y => !y.keepWaiting,
-            AsyncOperation a => a.isDone,
             _ => true,
         };
 

@@ -87,7 +87,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c));
-        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
             Engine.Subtree(this).Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
     }
@@ -99,9 +98,7 @@ namespace UnityEngine
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
-        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-        public string tag { get; set; } = "Untagged";
     }
 
     public class Behaviour : Component
@@ -135,7 +132,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) { foreach (var co in coroutines.Where(c => c.root == routine).ToList()) co.Stop(); }
         public void StopCoroutine(Coroutine co) => co?.Stop();
         public void StopAllCoroutines() { foreach (var co in coroutines.ToList()) co.Stop(); }
-        public static void print(object message) => Debug.Log(message);
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -147,13 +143,5 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)]
     public class CreateAssetMenu : Attribute { public string fileName, menuName; public int order; }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject
-        {
-            var so = (T)Activator.CreateInstance(typeof(T), true);
-            Engine.Call(so, "OnEnable");
-            return so;
-        }
-    }
+    public class ScriptableObject : Object { }
 }

@@ -98,9 +98,8 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        public string state;
-        public void Play(string stateName) => state = stateName;
-        public void SetBool(string name, bool value) => state = name + "=" + value;
+        public void Play(string stateName) { }
+        public void SetBool(string name, bool value) { }
     }
 
     public class Camera : Behaviour { }

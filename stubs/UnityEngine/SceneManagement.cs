@@ -32,11 +32,5 @@ namespace UnityEngine.SceneManagement
             }
             PrefabBuilder.Build(scene, null, true);
         }
-
-        public static AsyncOperation LoadSceneAsync(string name)
-        {
-            LoadScene(name);
-            return new AsyncOperation();
-        }
     }
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
     {
         public static string ToJson(object obj) => obj == null ? "" : Serial.ToNode(obj).ToJsonString();
         public static T FromJson<T>(string json) => string.IsNullOrEmpty(json) ? default : (T)Serial.FromNode(JsonNode.Parse(json), typeof(T));
-        public static void FromJsonOverwrite(string json, object target) => Serial.Apply(target, JsonNode.Parse(json) as JsonObject);
     }
 
     internal static class Serial
@@ -134,7 +133,5 @@ namespace UnityEngine
             prefs[key] = value;
             File.WriteAllText(path, prefs.ToJsonString());
         }
-        public static bool HasKey(string key) => Read().ContainsKey(key);
-        public static void Save() { }
     }
 }

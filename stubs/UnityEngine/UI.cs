@@ -11,9 +11,6 @@ using UnityEngine.UI;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-    public delegate void UnityAction<T>(T arg);
-
     public abstract class UnityEventBase
     {
         protected readonly List<Action<object, object>> calls = new List<Action<object, object>>();
@@ -37,18 +34,15 @@ namespace UnityEngine.Events
                 throw new InvalidOperationException("No method " + method + " above " + owner.name);
             });
         }
-        public void RemoveAllListeners() => calls.Clear();
     }
 
     public class UnityEvent : UnityEventBase
     {
-        public void AddListener(UnityAction call) => calls.Add((_, __) => call());
         public void Invoke() { foreach (var call in calls.ToList()) call(null, null); }
     }
 
     public class UnityEvent<T> : UnityEventBase
     {
-        public void AddListener(UnityAction<T> call) => calls.Add((arg, _) => call((T)arg));
         internal object sender;
         public void Invoke(T value) { foreach (var call in calls.ToList()) call(value, sender); }
     }
@@ -149,10 +143,7 @@ namespace UnityEngine.UI
         internal override void Press() => onClick.Invoke();
     }
 
-    public class ToggleGroup : UIBehaviour
-    {
-        public bool allowSwitchOff { get; set; }
-    }
+    public class ToggleGroup : UIBehaviour { }
 
     public class Toggle : Selectable
     {
@@ -178,7 +169,7 @@ namespace UnityEngine.UI
 
         internal override void Press()
         {
-            if (on && group != null && !group.allowSwitchOff) return;
+            if (on && group != null) return;
             isOn = !on;
         }
     }
