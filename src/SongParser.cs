@@ -224,22 +224,22 @@ public class SongParser
 			if (tilePosDataList[i].row + tilePosDataList[i].length < nowrow)
 			{
 				// Double tiles hold col and col + 2, big tiles col and col + 1, so both cells go
-				// back to the free list.
+				// back to the free list, once: a fallback column held by two tiles is freed by both.
 				switch (tilePosDataList[i].tileGenerateType)
 				{
 					case TileGenerateType.Normal:
 					case TileGenerateType.Long:
-						emptyPosList.Add(tilePosDataList[i].col);
+						if (!emptyPosList.Contains(tilePosDataList[i].col)) emptyPosList.Add(tilePosDataList[i].col);
 						break;
 					case TileGenerateType.Normal_Double:
 					case TileGenerateType.Long_Double:
-						emptyPosList.Add(tilePosDataList[i].col);
-						emptyPosList.Add(tilePosDataList[i].col + 2);
+						if (!emptyPosList.Contains(tilePosDataList[i].col)) emptyPosList.Add(tilePosDataList[i].col);
+						if (!emptyPosList.Contains(tilePosDataList[i].col + 2)) emptyPosList.Add(tilePosDataList[i].col + 2);
 						break;
 					case TileGenerateType.Normal_Big:
 					case TileGenerateType.Long_Big:
-						emptyPosList.Add(tilePosDataList[i].col);
-						emptyPosList.Add(tilePosDataList[i].col + 1);
+						if (!emptyPosList.Contains(tilePosDataList[i].col)) emptyPosList.Add(tilePosDataList[i].col);
+						if (!emptyPosList.Contains(tilePosDataList[i].col + 1)) emptyPosList.Add(tilePosDataList[i].col + 1);
 						break;
 				}
 				tilePosDataList.RemoveAt(i);

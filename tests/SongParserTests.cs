@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 public class SongParserTests
@@ -19,5 +20,17 @@ public class SongParserTests
             song.chordList.ConvertAll(c => c.tileGenerateType).ToArray());
         Assert.Equal(new[] { "G4", "A4" }, song.chordList[1].noteList.ConvertAll(n => n.key).ToArray());
         Assert.Equal(6, song.tierUpgradeRowList[0]);
+
+        // Three lanes: the second double has no free pair and takes the first one's columns; when
+        // both end, the column the long tile then takes is not offered to the next tile.
+        UnityEngine.Random.InitState(1);
+        var chords = new[] { (TileGenerateType.Normal_Double, 0, 2), (TileGenerateType.Normal_Double, 0, 2), (TileGenerateType.Normal, 3, 1),
+            (TileGenerateType.Long, 4, 3), (TileGenerateType.Normal, 5, 1) }
+            .Select(c => new Chord { tileGenerateType = c.Item1, startRow = c.Item2, length = c.Item3 }).ToList();
+        for (int i = 0; i < 20; i++)
+        {
+            int[] cols = SongParser.GetTilePosList(chords, 3);
+            Assert.NotEqual(cols[3], cols[4]);
+        }
     }
 }
