@@ -46,12 +46,15 @@ public class GameServerLogManager : MonoBehaviour
 
     private void Start()
     {
-        // The callback runs asynchronously, so the launch report started just after it can go out
-        // before AdvertisingID is set.
-        Application.RequestAdvertisingIdentifierAsync((string advertisingId, bool trackingEnabled, string error) => {
+        // The callback runs asynchronously, so connectGameServer waits until it has set
+        // AdvertisingID; a platform with no advertising ID never calls it and reports an empty one.
+        if (!Application.RequestAdvertisingIdentifierAsync((string advertisingId, bool trackingEnabled, string error) => {
             Debug.Log("advertisingId " + advertisingId + " " + trackingEnabled + " " + error);
-            AdvertisingID = advertisingId;
-        });
+            AdvertisingID = advertisingId ?? "";
+        }))
+        {
+            AdvertisingID = "";
+        }
 
         StartCoroutine(connectGameServer(true));
 
@@ -82,6 +85,11 @@ public class GameServerLogManager : MonoBehaviour
 
     IEnumerator connectGameServer(bool isAppStart)
     {
+        while (AdvertisingID == null)
+        {
+            yield return null;
+        }
+
         var reqBody = new NetReqBody();
         // "first" marks the launch report; "resume" marks one sent from OnApplicationPause.
         reqBody.COMMON.byEvent = isAppStart ? "first" : "resume";
