@@ -55,6 +55,7 @@ public abstract class DynamicScroll<T> : ScrollRect
 
     protected override void OnEnable()
     {
+        base.OnEnable();
         RefreshAllItem();
     }
 
