@@ -187,7 +187,7 @@ public abstract class DynamicScroll<T> : ScrollRect
 
             if (setPosByContentSize)
             {
-                itemPosition = new Vector2((lineSize * 0.5f) + (lineSize * lineIndex), (itemSize * 0.5f) + (itemSize * itemIndex));
+                itemPosition = new Vector2((lineSize * 0.5f) + (lineSize * lineIndex), -((itemSize * 0.5f) + (itemSize * itemIndex)));
             }
             else
             {
