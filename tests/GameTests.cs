@@ -77,6 +77,18 @@ public class GameTests
         Assert.False(game.isPlaying);
         Play.Do("wait 3");
         Assert.Equal(PopupType.PopupGameOver, Play.TopPopup);
+
+        // On a screen of half the canvas's pixels the touch is judged, and marked, on its cell.
+        (Screen.width, Screen.height) = (540, 960);
+        try
+        {
+            Play.Start();
+            Player.Start();
+            Play.Do("tap 3 1");
+            var fail = GameBoardManager.Instance.GetComponentsInChildren<Transform>(false).Single(t => t.name.StartsWith("TileFail"));
+            Assert.Equal(new Vector2(1080 / 4, 3 * GameBoardManager.Instance.GetTileHeight()), (Vector2)fail.localPosition);
+        }
+        finally { (Screen.width, Screen.height) = (1080, 1920); }
     }
 
     [Fact]
