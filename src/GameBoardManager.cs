@@ -627,16 +627,23 @@ public class GameBoardManager : MonoSingleton<GameBoardManager>
             return;
         }
         Vector2 touchPos = new Vector2(0,0);
+        bool isOtherSpaceTouched = false;
         float canvasScale = MonoSingleton<UIManager>.Instance.GetCanvasScale();
-        // Uses the first touch whose cell holds no tile, in canvas units like the tile sizes.
+        // Uses the first touch whose cell holds no tile, in canvas units like the tile sizes; with
+        // none, nothing is judged.
         for (int i = 0; i < Input.touchCount; i++)
         {
             if (GetTouchTIle(Input.GetTouch(i).position / canvasScale) == null)
             {
                 //화면 터치 좌표 변환 계산
                 touchPos = Input.GetTouch(i).position / canvasScale;
+                isOtherSpaceTouched = true;
                 break;
             }
+        }
+        if (!isOtherSpaceTouched)
+        {
+            return;
         }
         //터치한 곳의 블록 col,row 계산
         int col = (int)(touchPos.x / tileWidth);
