@@ -68,6 +68,8 @@ public class AdMobManager : MonoSingleton<AdMobManager>
         var adUntitId = "ca-app-pub-0000000000000000/0000000003";
 
         rewardBasedVideoAd = RewardBasedVideoAd.Instance;
+        // The instance is shared and requested again after each video, so the handler is added once.
+        rewardBasedVideoAd.OnAdRewarded -= HandleRewardBasedVideoRewarded;
         rewardBasedVideoAd.OnAdRewarded += HandleRewardBasedVideoRewarded;
         
         AdRequest request = new AdRequest.Builder().Build();
