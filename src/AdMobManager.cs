@@ -55,6 +55,11 @@ public class AdMobManager : MonoSingleton<AdMobManager>
 	{
         var adUnitId = "ca-app-pub-0000000000000000/0000000002";
 
+        // Each skipped show requests a new ad, so the one it replaces is released first.
+        if (interstitial != null)
+        {
+            interstitial.Destroy();
+        }
         interstitial = new InterstitialAd(adUnitId);
 
         AdRequest request = new AdRequest.Builder().Build();

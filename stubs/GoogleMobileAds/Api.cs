@@ -36,6 +36,7 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request) { loaded = true; Console.Error.WriteLine("[ads] interstitial load " + unitId); }
         public bool IsLoaded() => loaded;
         public void Show() { loaded = false; Console.Error.WriteLine("[ads] interstitial shown"); }
+        public void Destroy() => loaded = false;
     }
 
     public class Reward : EventArgs
