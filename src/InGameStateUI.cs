@@ -24,6 +24,12 @@ public class InGameStateUI : MonoBehaviour
         textTweenSequence.SetAutoKill(false);
     }
 
+    private void OnDestroy()
+    {
+        // Kept after it finishes, so it is killed with the score it scales.
+        textTweenSequence.Kill();
+    }
+
     public void ShowTier(int tier)
     {
         // Stopping the previous popup restarts the three seconds, so an older coroutine cannot

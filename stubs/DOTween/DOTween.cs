@@ -1,5 +1,5 @@
 // Stand-in for DOTween (DG.Tweening): tweens and sequences that move their values each engine
-// frame, with delay, ease, From, auto-kill, pause, restart and OnComplete. Only the calls the
+// frame, with delay, ease, From, auto-kill, kill, pause, restart and OnComplete. Only the calls the
 // game makes; written for this project.
 using System;
 using System.Collections.Generic;
@@ -110,6 +110,12 @@ namespace DG.Tweening
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
         public static T SetAutoKill<T>(this T t, bool autoKill) where T : Tween { t.autoKill = autoKill; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
+    }
+
+    public static class TweenExtensions
+    {
+        /// <summary>Drops the tween from the engine's frames; a null tween is ignored.</summary>
+        public static void Kill(this Tween t) { if (t != null) DOTween.active.Remove(t); }
     }
 
     public static class ShortcutExtensions
