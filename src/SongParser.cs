@@ -224,7 +224,7 @@ public class SongParser
 			if (tilePosDataList[i].row + tilePosDataList[i].length < nowrow)
 			{
 				// Double tiles hold col and col + 2, big tiles col and col + 1, so both cells go
-				// back to the free list, once: a fallback column held by two tiles is freed by both.
+				// back to the free list; a fallback column that two tiles held is listed there only once.
 				switch (tilePosDataList[i].tileGenerateType)
 				{
 					case TileGenerateType.Normal:
