@@ -112,31 +112,31 @@ public class GameDataManager : MonoSingleton<GameDataManager>
         // Drop sheet rows are told apart by Type: 1 for an already played tier, 0 otherwise.
         int playedIndex = isPlayedTier ? 1 : 0;
 
-        int difficultyIndex;
+        int tierIndex;
         // Tiers 0 to 2 use column 0, tiers 3 and 4 column 1, tier 5 column 2, and tier 6 and above
         // column 3. For example, tier 4 reads Dropprobability[1].
         if (tier >= 6)//Songsheet의 Tiers 최대 6
         {
-            difficultyIndex = 3;
+            tierIndex = 3;
         }
         else if (tier >= 5)
         {
-            difficultyIndex = 2;
+            tierIndex = 2;
         }
         else if (tier >= 3)
         {
-            difficultyIndex = 1;
+            tierIndex = 1;
         }
         else
         {
-            difficultyIndex = 0;
+            tierIndex = 0;
         }
 
         for (int i = 0; i < presentBoxDropData.Length; i++)
         {
             if (presentBoxDropData[i].DIFFICULTY == difficulty && presentBoxDropData[i].Type == playedIndex)
             {
-                return presentBoxDropData[i].Dropprobability[difficultyIndex];
+                return presentBoxDropData[i].Dropprobability[tierIndex];
             }
         }
         // When no row matches both the difficulty and the played state, the chance is 0.

@@ -255,11 +255,11 @@ public class GameManager : MonoSingleton<GameManager>
 
     public bool GetCanPresentBoxCreate(int tier)
     {
-        int presentBoxProbability1 = GameDataManager.Instance.GetPresentBoxProbability(currentSong.difficulty, tier, IsPlayedTier(tier));
+        int presentBoxProbability = GameDataManager.Instance.GetPresentBoxProbability(currentSong.difficulty, tier, IsPlayedTier(tier));
         // Range with int bounds yields 0–99, so a probability of 25 succeeds on 25 of the 100
         // values.
         int random = Random.Range(0, 100);
-        if (random < presentBoxProbability1)
+        if (random < presentBoxProbability)
             return true;
         return false;
     }

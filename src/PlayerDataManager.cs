@@ -49,8 +49,8 @@ public class PlayerDataManager : MonoSingleton<PlayerDataManager>
 
     public void SaveData()
     {
-        string jsonDate = JsonUtility.ToJson(userData);
-        ObscuredPrefs.SetString("UserData", jsonDate);
+        string jsonData = JsonUtility.ToJson(userData);
+        ObscuredPrefs.SetString("UserData", jsonData);
     }
 
     public void ViewDailyRewardAd()
@@ -108,7 +108,7 @@ public class PlayerDataManager : MonoSingleton<PlayerDataManager>
         
     }
 
-    public bool IsSameTile(DateTime time1, DateTime time2)
+    public bool IsSameTime(DateTime time1, DateTime time2)
     {
         if (time1 == time2)
             return true;

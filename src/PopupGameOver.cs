@@ -215,16 +215,16 @@ public class PopupGameOver : Popup
             return 0;
         }
 
-        int restartCount = 5;
+        int restartCost = 5;
         
         // Doubles 5 once per revive that was not free, at most four times, giving 5, 10, 20, 40,
         // then 80 from then on. Example: restartCount 3 with restartFreeCount 1 leaves 2 counted
         // revives, so the price is 20.
         for(int i = 0; i < GameManager.Instance.restartCount - GameManager.Instance.restartFreeCount && i < 4; i++)
         {
-            restartCount *= 2;
+            restartCost *= 2;
         }
 
-        return restartCount;
+        return restartCost;
     }
 }

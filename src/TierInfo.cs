@@ -15,17 +15,17 @@ public static class TierInfo
         return oneStepTierSize * tierImageCount;
     }
 
-    public static int GeTierImageCount()
+    public static int GetTierImageCount()
     {
         return tierImageCount;
     }
 
-    public static Sprite GeTierImageOff(int index)
+    public static Sprite GetTierImageOff(int index)
     {
         return MonoSingleton<UIManager>.Instance.UISpriteLink.tierImageOff[index];
     }
 
-    public static Sprite GeTierImageOn(int index)
+    public static Sprite GetTierImageOn(int index)
     {
         return MonoSingleton<UIManager>.Instance.UISpriteLink.tierImageOn[index];
     }

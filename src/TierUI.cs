@@ -24,7 +24,7 @@ public class TierUI : MonoBehaviour
         int tierImageIndex = tier / TierInfo.oneStepTierSize;
 
         // A step beyond the available image sets leaves the stars unchanged.
-        if(tierImageIndex >= TierInfo.GeTierImageCount())
+        if(tierImageIndex >= TierInfo.GetTierImageCount())
         {
             return;
         }
@@ -37,7 +37,7 @@ public class TierUI : MonoBehaviour
                 // reactivate a star hidden by an earlier call.
                 if(showOffImage)
                 {
-                    tierImages[i].sprite = TierInfo.GeTierImageOff(tierImageIndex);
+                    tierImages[i].sprite = TierInfo.GetTierImageOff(tierImageIndex);
                 }
                 else
                 {
@@ -47,7 +47,7 @@ public class TierUI : MonoBehaviour
             else
             {
                 tierImages[i].gameObject.SetActive(true);
-                tierImages[i].sprite = TierInfo.GeTierImageOn(tierImageIndex);
+                tierImages[i].sprite = TierInfo.GetTierImageOn(tierImageIndex);
             }
         }
 

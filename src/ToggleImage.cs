@@ -12,25 +12,25 @@ public class ToggleImage : MonoBehaviour
     Color onColor;
     [SerializeField]
     Color offColor;
-    Image toggleText;
+    Image toggleImage;
 
     /// <summary>
     /// The Image is cached here, so SetColor only works once Awake has run.
     /// </summary>
     void Awake()
     {
-        toggleText = GetComponent<Image>();
+        toggleImage = GetComponent<Image>();
     }
 
     public void SetColor(bool isOn)
     {
         if (isOn)
         {
-            toggleText.color = onColor;
+            toggleImage.color = onColor;
         }
         else
         {
-            toggleText.color = offColor;
+            toggleImage.color = offColor;
         }
     }
 }
