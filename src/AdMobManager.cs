@@ -39,9 +39,7 @@ public class AdMobManager : MonoSingleton<AdMobManager>
 	// 배너 광고 불러오기
 	public void RequestBanner()
 	{
-        var adUnitId = string.Empty;
-
-        adUnitId = "ca-app-pub-0000000000000000/0000000001";
+        var adUnitId = "ca-app-pub-0000000000000000/0000000001";
 
         banner = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Bottom);
 
@@ -70,7 +68,7 @@ public class AdMobManager : MonoSingleton<AdMobManager>
 	// 리워드 광고 불러오기
 	public void RequestReward()
 	{
-        var adUntitId = "ca-app-pub-0000000000000000/0000000003";
+        var adUnitId = "ca-app-pub-0000000000000000/0000000003";
 
         rewardBasedVideoAd = RewardBasedVideoAd.Instance;
         // The instance is shared and requested again after each video, so the handler is added once.
@@ -79,7 +77,7 @@ public class AdMobManager : MonoSingleton<AdMobManager>
         
         AdRequest request = new AdRequest.Builder().Build();
 
-        rewardBasedVideoAd.LoadAd(request, adUntitId);
+        rewardBasedVideoAd.LoadAd(request, adUnitId);
     }
 
     private void HandleRewardBasedVideoRewarded(object sender, Reward e)

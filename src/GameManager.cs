@@ -313,18 +313,17 @@ public class GameManager : MonoSingleton<GameManager>
     public int GetRewardJewelCount()
     {
         // Reward by tier reached: 0→0, 1→5, 2→7, 3→10, 4→11, 5→13, 6 or more→17.
-        int rewardCount = currentTier;
-        if (rewardCount >= 6)
+        if (currentTier >= 6)
             return 17;
-        if (rewardCount >= 5)
+        if (currentTier >= 5)
             return 13;
-        if (rewardCount >= 4)
+        if (currentTier >= 4)
             return 11;
-        if (rewardCount >= 3)
+        if (currentTier >= 3)
             return 10;
-        if (rewardCount >= 2)
+        if (currentTier >= 2)
             return 7;
-        if (rewardCount >= 1)
+        if (currentTier >= 1)
             return 5;
 
         return 0;
