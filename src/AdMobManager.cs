@@ -152,8 +152,8 @@ public class AdMobManager : MonoSingleton<AdMobManager>
     {
         if (isReadyToReward)
         {
-            MonoSingleton<PlayerDataManager>.Instance.GetReward(rewardInfo, EarnedBy.RewardAD);
-            MonoSingleton<PlayerDataManager>.Instance.AddTotalRewardAdCount();
+            PlayerDataManager.Instance.GetReward(rewardInfo, EarnedBy.RewardAD);
+            PlayerDataManager.Instance.AddTotalRewardAdCount();
 
             if (callback != null)
             {

@@ -15,7 +15,7 @@ using Facebook.Unity;
 
 
 /// <summary>
-/// Reached elsewhere through MonoSingleton&lt;AppEventManager&gt;.Instance; the class keeps no
+/// Reached elsewhere through AppEventManager.Instance; the class keeps no
 /// fields of its own, so every event reflects data read at that call.
 /// </summary>
 public class AppEventManager : MonoSingleton<AppEventManager>
@@ -27,17 +27,17 @@ public class AppEventManager : MonoSingleton<AppEventManager>
     /// </summary>
     public void SendAppEventByLaunch()
     {
-        if (MonoSingleton<PlayerDataManager>.Instance.IsNewDay() && !MonoSingleton<PlayerDataManager>.Instance.GetIsFirstPlay())
+        if (PlayerDataManager.Instance.IsNewDay() && !PlayerDataManager.Instance.GetIsFirstPlay())
         {
-            MonoSingleton<AppEventManager>.Instance.SendDailyPlayerStatusAppEvent();
+            AppEventManager.Instance.SendDailyPlayerStatusAppEvent();
         }
-        if (MonoSingleton<PlayerDataManager>.Instance.GetIsFirstPlay())
+        if (PlayerDataManager.Instance.GetIsFirstPlay())
         {
-            MonoSingleton<AppEventManager>.Instance.SendPlayerSessionStartAppEvent(SessionStartedAs.FirstLaunch);
+            AppEventManager.Instance.SendPlayerSessionStartAppEvent(SessionStartedAs.FirstLaunch);
         }
         else
         {
-            MonoSingleton<AppEventManager>.Instance.SendPlayerSessionStartAppEvent(SessionStartedAs.Relaunched);
+            AppEventManager.Instance.SendPlayerSessionStartAppEvent(SessionStartedAs.Relaunched);
         }
     }
 
@@ -47,26 +47,26 @@ public class AppEventManager : MonoSingleton<AppEventManager>
     /// </summary>
     public void SendPlayerSessionStartAppEvent(SessionStartedAs sessionStartedAs)
     {
-        bool isFirstPlay = MonoSingleton<PlayerDataManager>.Instance.GetIsFirstPlay();
+        bool isFirstPlay = PlayerDataManager.Instance.GetIsFirstPlay();
 
         Dictionary<string, object> dicParam = new Dictionary<string, object>();
         dicParam["PLAYER_ID"] = SystemInfo.deviceUniqueIdentifier;
         dicParam["PLATFORM"] = GetPlatformName();
-        dicParam["PLAYER_DAYS_SINCE_INSTALL"] = MonoSingleton<PlayerDataManager>.Instance.GetPlayerDaysSinceInstall();
+        dicParam["PLAYER_DAYS_SINCE_INSTALL"] = PlayerDataManager.Instance.GetPlayerDaysSinceInstall();
         dicParam["IS_FIRST_SESSION"] = isFirstPlay ? "YES" : "NO";
         // Yes/no flags are derived from counters: a reward ad count of 0 gives NO, and 3 gives YES
         // while PLAYER_TOTAL_REWARD_AD_COUNT below reports 3.
-        dicParam["DID_PLAYER_EVER_WATCH_REWARD_AD"] = MonoSingleton<PlayerDataManager>.Instance.GetTotalRewardAdCount() > 0 ? "YES" : "NO";
-        dicParam["DID_PLAYER_EVER_PAY"] = MonoSingleton<PlayerDataManager>.Instance.GetPayCount() > 0 ? "YES" : "NO";
-        dicParam["PLAYER_JEWEL_BALANCE_BEFORE_EVENT"] = MonoSingleton<PlayerDataManager>.Instance.GetOwnJewel();
+        dicParam["DID_PLAYER_EVER_WATCH_REWARD_AD"] = PlayerDataManager.Instance.GetTotalRewardAdCount() > 0 ? "YES" : "NO";
+        dicParam["DID_PLAYER_EVER_PAY"] = PlayerDataManager.Instance.GetPayCount() > 0 ? "YES" : "NO";
+        dicParam["PLAYER_JEWEL_BALANCE_BEFORE_EVENT"] = PlayerDataManager.Instance.GetOwnJewel();
         // A constant in every event here; no sound setting is read.
         dicParam["IS_SOUND_ON"] = "YES";
-        dicParam["TILE"] = MonoSingleton<PlayerDataManager>.Instance.GetSelectedTileID();
+        dicParam["TILE"] = PlayerDataManager.Instance.GetSelectedTileID();
         dicParam["FAVORITE_SONG_TITLE"] = GetFavoriteSongName();
-        dicParam["COUNT_UNLOCKED_SONGS"] = MonoSingleton<PlayerDataManager>.Instance.GetUnlokedSongCount();
+        dicParam["COUNT_UNLOCKED_SONGS"] = PlayerDataManager.Instance.GetUnlokedSongCount();
         dicParam["SESSION_STARTED_AS"] = sessionStartedAs.ToString();
-        dicParam["PLAYER_TOTAL_PLAY_COUNT"] = MonoSingleton<PlayerDataManager>.Instance.GetTotalPlayCount();
-        dicParam["PLAYER_TOTAL_REWARD_AD_COUNT"] = MonoSingleton<PlayerDataManager>.Instance.GetTotalRewardAdCount();
+        dicParam["PLAYER_TOTAL_PLAY_COUNT"] = PlayerDataManager.Instance.GetTotalPlayCount();
+        dicParam["PLAYER_TOTAL_REWARD_AD_COUNT"] = PlayerDataManager.Instance.GetTotalRewardAdCount();
 
         // A value of 1 makes the event's summed value a plain occurrence count; only GAME_ENDED
         // sums something else.
@@ -83,15 +83,15 @@ public class AppEventManager : MonoSingleton<AppEventManager>
         Dictionary<string, object> dicParam = new Dictionary<string, object>();
         dicParam["PLAYER_ID"] = SystemInfo.deviceUniqueIdentifier;
         dicParam["PLATFORM"] = GetPlatformName();
-        dicParam["PLAYER_JEWEL_BALANCE_BEFORE_EVENT"] = MonoSingleton<PlayerDataManager>.Instance.GetOwnJewel();
-        dicParam["PLAYER_DAYS_SINCE_INSTALL"] = MonoSingleton<PlayerDataManager>.Instance.GetPlayerDaysSinceInstall();
-        dicParam["DID_PLAYER_EVER_WATCH_REWARD_AD"] = MonoSingleton<PlayerDataManager>.Instance.GetTotalRewardAdCount() > 0 ? "YES" : "NO";
-        dicParam["DID_PLAYER_EVER_PAY"] = MonoSingleton<PlayerDataManager>.Instance.GetPayCount() > 0 ? "YES" : "NO";
-        dicParam["PLAYER_TOTAL_PLAY_COUNT"] = MonoSingleton<PlayerDataManager>.Instance.GetTotalPlayCount();
+        dicParam["PLAYER_JEWEL_BALANCE_BEFORE_EVENT"] = PlayerDataManager.Instance.GetOwnJewel();
+        dicParam["PLAYER_DAYS_SINCE_INSTALL"] = PlayerDataManager.Instance.GetPlayerDaysSinceInstall();
+        dicParam["DID_PLAYER_EVER_WATCH_REWARD_AD"] = PlayerDataManager.Instance.GetTotalRewardAdCount() > 0 ? "YES" : "NO";
+        dicParam["DID_PLAYER_EVER_PAY"] = PlayerDataManager.Instance.GetPayCount() > 0 ? "YES" : "NO";
+        dicParam["PLAYER_TOTAL_PLAY_COUNT"] = PlayerDataManager.Instance.GetTotalPlayCount();
         dicParam["IS_SOUND_ON"] = "YES";
-        dicParam["TILE"] = MonoSingleton<PlayerDataManager>.Instance.GetSelectedTileID();
+        dicParam["TILE"] = PlayerDataManager.Instance.GetSelectedTileID();
         dicParam["FAVORITE_SONG_TITLE"] = GetFavoriteSongName();
-        dicParam["COUNT_UNLOCKED_SONGS"] = MonoSingleton<PlayerDataManager>.Instance.GetUnlokedSongCount();
+        dicParam["COUNT_UNLOCKED_SONGS"] = PlayerDataManager.Instance.GetUnlokedSongCount();
 
         int valToSum = 1;
         SendAppEvent("DAILY_PLAYER_STATUS", valToSum, dicParam);
@@ -111,19 +111,19 @@ public class AppEventManager : MonoSingleton<AppEventManager>
 
         dicParam["PLAYER_ID"] = SystemInfo.deviceUniqueIdentifier;
         dicParam["PLATFORM"] = GetPlatformName();
-        dicParam["PLAYER_TOTAL_PLAY_COUNT"] = MonoSingleton<PlayerDataManager>.Instance.GetTotalPlayCount();
-        dicParam["PLAYER_DAYS_SINCE_INSTALL"] = MonoSingleton<PlayerDataManager>.Instance.GetPlayerDaysSinceInstall();
+        dicParam["PLAYER_TOTAL_PLAY_COUNT"] = PlayerDataManager.Instance.GetTotalPlayCount();
+        dicParam["PLAYER_DAYS_SINCE_INSTALL"] = PlayerDataManager.Instance.GetPlayerDaysSinceInstall();
         // The balance has already been reduced when this runs, so the before value is rebuilt by
         // adding the spend back: 70 owned after spending 30 reports 100 before and 70 after.
-        dicParam["PLAYER_JEWEL_BALANCE_BEFORE_EVENT"] = MonoSingleton<PlayerDataManager>.Instance.GetOwnJewel() + useJewel;
-        dicParam["PLAYER_JEWEL_BALANCE_AFTER_EVENT"] = MonoSingleton<PlayerDataManager>.Instance.GetOwnJewel();
+        dicParam["PLAYER_JEWEL_BALANCE_BEFORE_EVENT"] = PlayerDataManager.Instance.GetOwnJewel() + useJewel;
+        dicParam["PLAYER_JEWEL_BALANCE_AFTER_EVENT"] = PlayerDataManager.Instance.GetOwnJewel();
         dicParam["HOW_MANY_JEWELS"] = useJewel;
         dicParam["IS_SOUND_ON"] = "YES";
-        dicParam["TILE"] = MonoSingleton<PlayerDataManager>.Instance.GetSelectedTileID();
+        dicParam["TILE"] = PlayerDataManager.Instance.GetSelectedTileID();
         dicParam["FAVORITE_SONG_TITLE"] = GetFavoriteSongName();
-        dicParam["COUNT_UNLOCKED_SONGS"] = MonoSingleton<PlayerDataManager>.Instance.GetUnlokedSongCount();
-        dicParam["DID_PLAYER_EVER_WATCH_REWARD_AD"] = MonoSingleton<PlayerDataManager>.Instance.GetTotalRewardAdCount() > 0 ? "YES" : "NO";
-        dicParam["DID_PLAYER_EVER_PAY"] = MonoSingleton<PlayerDataManager>.Instance.GetPayCount() > 0 ? "YES" : "NO";
+        dicParam["COUNT_UNLOCKED_SONGS"] = PlayerDataManager.Instance.GetUnlokedSongCount();
+        dicParam["DID_PLAYER_EVER_WATCH_REWARD_AD"] = PlayerDataManager.Instance.GetTotalRewardAdCount() > 0 ? "YES" : "NO";
+        dicParam["DID_PLAYER_EVER_PAY"] = PlayerDataManager.Instance.GetPayCount() > 0 ? "YES" : "NO";
         // This event's key is spelled ConsumedBy, unlike the upper-case keys around it, and
         // queries must use that exact name.
         dicParam["ConsumedBy"] = consumedBy.ToString();
@@ -138,18 +138,18 @@ public class AppEventManager : MonoSingleton<AppEventManager>
 
         dicParam["PLAYER_ID"] = SystemInfo.deviceUniqueIdentifier;
         dicParam["PLATFORM"] = GetPlatformName();
-        dicParam["PLAYER_TOTAL_PLAY_COUNT"] = MonoSingleton<PlayerDataManager>.Instance.GetTotalPlayCount();
+        dicParam["PLAYER_TOTAL_PLAY_COUNT"] = PlayerDataManager.Instance.GetTotalPlayCount();
         dicParam["IS_SOUND_ON"] = "YES";
-        dicParam["TILE"] = MonoSingleton<PlayerDataManager>.Instance.GetSelectedTileID();
+        dicParam["TILE"] = PlayerDataManager.Instance.GetSelectedTileID();
         dicParam["FAVORITE_SONG_TITLE"] = GetFavoriteSongName();
-        dicParam["COUNT_UNLOCKED_SONGS"] = MonoSingleton<PlayerDataManager>.Instance.GetUnlokedSongCount();
-        dicParam["DID_PLAYER_EVER_WATCH_REWARD_AD"] = MonoSingleton<PlayerDataManager>.Instance.GetTotalRewardAdCount() > 0 ? "YES" : "NO";
-        dicParam["DID_PLAYER_EVER_PAY"] = MonoSingleton<PlayerDataManager>.Instance.GetPayCount() > 0 ? "YES" : "NO";
+        dicParam["COUNT_UNLOCKED_SONGS"] = PlayerDataManager.Instance.GetUnlokedSongCount();
+        dicParam["DID_PLAYER_EVER_WATCH_REWARD_AD"] = PlayerDataManager.Instance.GetTotalRewardAdCount() > 0 ? "YES" : "NO";
+        dicParam["DID_PLAYER_EVER_PAY"] = PlayerDataManager.Instance.GetPayCount() > 0 ? "YES" : "NO";
         // Expects the jewels to be credited already: 150 owned after earning 50 reports 100 before
         // and 150 after.
-        dicParam["PLAYER_JEWEL_BALANCE_BEFORE_EVENT"] = MonoSingleton<PlayerDataManager>.Instance.GetOwnJewel() - gainJewel;
-        dicParam["PLAYER_JEWEL_BALANCE_AFTER_EVENT"] = MonoSingleton<PlayerDataManager>.Instance.GetOwnJewel();
-        dicParam["PLAYER_DAYS_SINCE_INSTALL"] = MonoSingleton<PlayerDataManager>.Instance.GetPlayerDaysSinceInstall();
+        dicParam["PLAYER_JEWEL_BALANCE_BEFORE_EVENT"] = PlayerDataManager.Instance.GetOwnJewel() - gainJewel;
+        dicParam["PLAYER_JEWEL_BALANCE_AFTER_EVENT"] = PlayerDataManager.Instance.GetOwnJewel();
+        dicParam["PLAYER_DAYS_SINCE_INSTALL"] = PlayerDataManager.Instance.GetPlayerDaysSinceInstall();
         dicParam["HOW_MANY_JEWELS"] = gainJewel;
         dicParam["EARNED_BY"] = earnedBy.ToString();
 
@@ -166,23 +166,23 @@ public class AppEventManager : MonoSingleton<AppEventManager>
         // sent.
         dicParam["SONG_TITLE"] = GameManager.currentSong.song.name;
         dicParam["SONG_NUMBER"] = GameManager.currentSong.id;
-        dicParam["BPM_BASE"] = MonoSingleton<GameManager>.Instance.currentMode.bpm;
-        dicParam["PLAYER_TOTAL_PLAY_COUNT"] = MonoSingleton<PlayerDataManager>.Instance.GetTotalPlayCount();
+        dicParam["BPM_BASE"] = GameManager.Instance.currentMode.bpm;
+        dicParam["PLAYER_TOTAL_PLAY_COUNT"] = PlayerDataManager.Instance.GetTotalPlayCount();
         // Subtracting 1 assumes the stored count already includes the play that is starting: a
         // third play reads 3 and reports 2.
-        dicParam["PLAY_COUNT_THIS_SONG_BEFORE"] = MonoSingleton<PlayerDataManager>.Instance.GetSongPlayCount(GameManager.currentSong.id) - 1;
-        dicParam["SESSION_COUNT_PLAY"] = MonoSingleton<PlayerDataManager>.Instance.GetSesseionPlayCount();
-        dicParam["DID_EVER_CLEAR_BEFORE"] = MonoSingleton<PlayerDataManager>.Instance.isClearedSong(GameManager.currentSong.id)? "YES" : "NO";
+        dicParam["PLAY_COUNT_THIS_SONG_BEFORE"] = PlayerDataManager.Instance.GetSongPlayCount(GameManager.currentSong.id) - 1;
+        dicParam["SESSION_COUNT_PLAY"] = PlayerDataManager.Instance.GetSesseionPlayCount();
+        dicParam["DID_EVER_CLEAR_BEFORE"] = PlayerDataManager.Instance.isClearedSong(GameManager.currentSong.id)? "YES" : "NO";
         dicParam["PLATFORM"] = GetPlatformName();
-        dicParam["PLAYER_DAYS_SINCE_INSTALL"] = MonoSingleton<PlayerDataManager>.Instance.GetPlayerDaysSinceInstall();
-        dicParam["PLAYER_JEWEL_BALANCE_BEFORE_EVENT"] = MonoSingleton<PlayerDataManager>.Instance.GetOwnJewel();
+        dicParam["PLAYER_DAYS_SINCE_INSTALL"] = PlayerDataManager.Instance.GetPlayerDaysSinceInstall();
+        dicParam["PLAYER_JEWEL_BALANCE_BEFORE_EVENT"] = PlayerDataManager.Instance.GetOwnJewel();
         dicParam["IS_SOUND_ON"] = "YES";
         // The tile id comes from GetSelectedTile().id here and in later events, not from
         // GetSelectedTileID as in the session, daily and jewel events.
-        dicParam["TILE"] = MonoSingleton<PlayerDataManager>.Instance.GetSelectedTile().id;
-        dicParam["COUNT_UNLOCKED_SONGS"] = MonoSingleton<PlayerDataManager>.Instance.GetUnlokedSongCount();
-        dicParam["DID_PLAYER_EVER_WATCH_REWARD_AD"] = MonoSingleton<PlayerDataManager>.Instance.GetTotalRewardAdCount() > 0 ? "YES" : "NO";
-        dicParam["DID_PLAYER_EVER_PAY"] = MonoSingleton<PlayerDataManager>.Instance.GetPayCount() > 0 ? "YES" : "NO";
+        dicParam["TILE"] = PlayerDataManager.Instance.GetSelectedTile().id;
+        dicParam["COUNT_UNLOCKED_SONGS"] = PlayerDataManager.Instance.GetUnlokedSongCount();
+        dicParam["DID_PLAYER_EVER_WATCH_REWARD_AD"] = PlayerDataManager.Instance.GetTotalRewardAdCount() > 0 ? "YES" : "NO";
+        dicParam["DID_PLAYER_EVER_PAY"] = PlayerDataManager.Instance.GetPayCount() > 0 ? "YES" : "NO";
 
         int valToSum = 1;
         SendAppEvent("GAME_STARTED", valToSum, dicParam);
@@ -194,24 +194,24 @@ public class AppEventManager : MonoSingleton<AppEventManager>
         dicParam["SONG_TITLE"] = GameManager.currentSong.song.name;
         dicParam["SONG_NUMBER"] = GameManager.currentSong.id;
         // The tier reached is turned into a label by GetEndState, so 0 is reported as Failed.
-        dicParam["END_STATE"] = GetEndState(MonoSingleton<GameManager>.Instance.currentTier);
-        dicParam["GIFTBOX_AMOUNT"] = MonoSingleton<GameManager>.Instance.getPresentBoxCount;
-        dicParam["IS_CROWN_MODE"] = MonoSingleton<GameManager>.Instance.currentMode.type == ModeType.Crown ? "YES" : "NO";
+        dicParam["END_STATE"] = GetEndState(GameManager.Instance.currentTier);
+        dicParam["GIFTBOX_AMOUNT"] = GameManager.Instance.getPresentBoxCount;
+        dicParam["IS_CROWN_MODE"] = GameManager.Instance.currentMode.type == ModeType.Crown ? "YES" : "NO";
         // The board's goalBPM at the end of the run is reported as the final tempo, next to the
         // mode's base bpm.
-        dicParam["BPM_FINAL"] = MonoSingleton<GameBoardManager>.Instance.goalBPM;
-        dicParam["BPM_BASE"] = MonoSingleton<GameManager>.Instance.currentMode.bpm;
-        dicParam["SCORE"] = MonoSingleton<GameManager>.Instance.currentScore;
-        dicParam["COUNT_CONTINUED"] = MonoSingleton<GameManager>.Instance.restartCount;
+        dicParam["BPM_FINAL"] = GameBoardManager.Instance.goalBPM;
+        dicParam["BPM_BASE"] = GameManager.Instance.currentMode.bpm;
+        dicParam["SCORE"] = GameManager.Instance.currentScore;
+        dicParam["COUNT_CONTINUED"] = GameManager.Instance.restartCount;
         // Key spelling DID_COUNTINUE is kept as written; it is YES once restartCount is above 0.
-        dicParam["DID_COUNTINUE"] = MonoSingleton<GameManager>.Instance.restartCount > 0 ? "YES" : "NO";
+        dicParam["DID_COUNTINUE"] = GameManager.Instance.restartCount > 0 ? "YES" : "NO";
         // Jewels picked up during play are added to the reward count from GetRewardJewelCount, so
         // 12 collected and 20 rewarded report 32.
-        dicParam["JEWEL_REWARDED"] = MonoSingleton<GameManager>.Instance.collectedJewel + MonoSingleton<GameManager>.Instance.GetRewardJewelCount();
+        dicParam["JEWEL_REWARDED"] = GameManager.Instance.collectedJewel + GameManager.Instance.GetRewardJewelCount();
 
         // A stored best score of 0 is treated as no earlier record, so the comparison is skipped
         // and N/A is sent.
-        if (MonoSingleton<PlayerDataManager>.Instance.GetBestScore(GameManager.currentSong.id) == 0)
+        if (PlayerDataManager.Instance.GetBestScore(GameManager.currentSong.id) == 0)
         {
             dicParam["IS_HIGH_SCORE"] = "N/A";
         }
@@ -219,24 +219,24 @@ public class AppEventManager : MonoSingleton<AppEventManager>
         {
             // Forwards whatever IsBestScore returns for this score; the result depends on whether
             // the stored best was already updated with this run.
-            dicParam["IS_HIGH_SCORE"] = MonoSingleton<PlayerDataManager>.Instance.IsBestScore(GameManager.currentSong.id, MonoSingleton<GameManager>.Instance.currentScore) ? "YES" : "NO";
+            dicParam["IS_HIGH_SCORE"] = PlayerDataManager.Instance.IsBestScore(GameManager.currentSong.id, GameManager.Instance.currentScore) ? "YES" : "NO";
         }
 
-        dicParam["PLAY_COUNT_THIS_SONG_BEFORE"] = MonoSingleton<PlayerDataManager>.Instance.GetSongPlayCount(GameManager.currentSong.id) - 1;
-        dicParam["PLAYER_TOTAL_PLAY_COUNT"] = MonoSingleton<PlayerDataManager>.Instance.GetTotalPlayCount();
-        dicParam["SESSION_COUNT_PLAY"] = MonoSingleton<PlayerDataManager>.Instance.GetSesseionPlayCount();
+        dicParam["PLAY_COUNT_THIS_SONG_BEFORE"] = PlayerDataManager.Instance.GetSongPlayCount(GameManager.currentSong.id) - 1;
+        dicParam["PLAYER_TOTAL_PLAY_COUNT"] = PlayerDataManager.Instance.GetTotalPlayCount();
+        dicParam["SESSION_COUNT_PLAY"] = PlayerDataManager.Instance.GetSesseionPlayCount();
         dicParam["PLATFORM"] = GetPlatformName();
         dicParam["PLAYER_ID"] = SystemInfo.deviceUniqueIdentifier;
-        dicParam["PLAYER_DAYS_SINCE_INSTALL"] = MonoSingleton<PlayerDataManager>.Instance.GetPlayerDaysSinceInstall();
+        dicParam["PLAYER_DAYS_SINCE_INSTALL"] = PlayerDataManager.Instance.GetPlayerDaysSinceInstall();
         dicParam["IS_SOUND_ON"] = "YES";
-        dicParam["TILE"] = MonoSingleton<PlayerDataManager>.Instance.GetSelectedTile().id;
-        dicParam["COUNT_UNLOCKED_SONGS"] = MonoSingleton<PlayerDataManager>.Instance.GetUnlokedSongCount();
-        dicParam["DID_PLAYER_EVER_WATCH_REWARD_AD"] = MonoSingleton<PlayerDataManager>.Instance.GetTotalRewardAdCount() > 0 ? "YES" : "NO";
-        dicParam["DID_PLAYER_EVER_PAY"] = MonoSingleton<PlayerDataManager>.Instance.GetPayCount() > 0 ? "YES" : "NO";
+        dicParam["TILE"] = PlayerDataManager.Instance.GetSelectedTile().id;
+        dicParam["COUNT_UNLOCKED_SONGS"] = PlayerDataManager.Instance.GetUnlokedSongCount();
+        dicParam["DID_PLAYER_EVER_WATCH_REWARD_AD"] = PlayerDataManager.Instance.GetTotalRewardAdCount() > 0 ? "YES" : "NO";
+        dicParam["DID_PLAYER_EVER_PAY"] = PlayerDataManager.Instance.GetPayCount() > 0 ? "YES" : "NO";
 
         // The score is used as the value to sum, so the summed GAME_ENDED value is total points: a
         // run scoring 1250 adds 1250.
-        int valToSum = MonoSingleton<GameManager>.Instance.currentScore;
+        int valToSum = GameManager.Instance.currentScore;
         SendAppEvent("GAME_ENDED", valToSum, dicParam);
     }
 
@@ -245,29 +245,29 @@ public class AppEventManager : MonoSingleton<AppEventManager>
         Dictionary<string, object> dicParam = new Dictionary<string, object>();
         dicParam["SONG_TITLE"] = GameManager.currentSong.song.name;
         dicParam["SONG_NUMBER"] = GameManager.currentSong.id;
-        dicParam["END_STATE"] = GetEndState(MonoSingleton<GameManager>.Instance.currentTier);
-        dicParam["GIFTBOX_AMOUNT"] = MonoSingleton<GameManager>.Instance.getPresentBoxCount;
+        dicParam["END_STATE"] = GetEndState(GameManager.Instance.currentTier);
+        dicParam["GIFTBOX_AMOUNT"] = GameManager.Instance.getPresentBoxCount;
         // The board's goalBPM at the moment of continuing is reported as the current tempo.
-        dicParam["BPM_CURRENT"] = MonoSingleton<GameBoardManager>.Instance.goalBPM;
-        dicParam["BPM_BASE"] = MonoSingleton<GameManager>.Instance.currentMode.bpm;
+        dicParam["BPM_CURRENT"] = GameBoardManager.Instance.goalBPM;
+        dicParam["BPM_BASE"] = GameManager.Instance.currentMode.bpm;
         // The count is read as it stands; whether it includes this continue depends on whether the
         // caller increments restartCount first.
-        dicParam["COUNT_CONTINUED_SO_FAR"] = MonoSingleton<GameManager>.Instance.restartCount;
+        dicParam["COUNT_CONTINUED_SO_FAR"] = GameManager.Instance.restartCount;
         dicParam["COST_TYPE"] = costType.ToString();
         // The cost is sent as given for every cost type, unlike the unlock events, which zero it
         // unless jewels were spent.
         dicParam["COST_IN_JEWELS"] = cost;
-        dicParam["DID_EVER_CLEAR_BEFORE"] = MonoSingleton<PlayerDataManager>.Instance.isClearedSong(GameManager.currentSong.id)? "YES" : "NO";
-        dicParam["PLAY_COUNT_THIS_SONG_BEFORE"] = MonoSingleton<PlayerDataManager>.Instance.GetSongPlayCount(GameManager.currentSong.id) - 1;
-        dicParam["PLAYER_TOTAL_PLAY_COUNT"] = MonoSingleton<PlayerDataManager>.Instance.GetTotalPlayCount();
+        dicParam["DID_EVER_CLEAR_BEFORE"] = PlayerDataManager.Instance.isClearedSong(GameManager.currentSong.id)? "YES" : "NO";
+        dicParam["PLAY_COUNT_THIS_SONG_BEFORE"] = PlayerDataManager.Instance.GetSongPlayCount(GameManager.currentSong.id) - 1;
+        dicParam["PLAYER_TOTAL_PLAY_COUNT"] = PlayerDataManager.Instance.GetTotalPlayCount();
         dicParam["PLAYER_ID"] = SystemInfo.deviceUniqueIdentifier;
         dicParam["PLATFORM"] = GetPlatformName();
-        dicParam["PLAYER_DAYS_SINCE_INSTALL"] = MonoSingleton<PlayerDataManager>.Instance.GetPlayerDaysSinceInstall();
+        dicParam["PLAYER_DAYS_SINCE_INSTALL"] = PlayerDataManager.Instance.GetPlayerDaysSinceInstall();
         dicParam["IS_SOUND_ON"] = "YES";
-        dicParam["TILE"] = MonoSingleton<PlayerDataManager>.Instance.GetSelectedTile().id;
-        dicParam["COUNT_UNLOCKED_SONGS"] = MonoSingleton<PlayerDataManager>.Instance.GetUnlokedSongCount();
-        dicParam["DID_PLAYER_EVER_WATCH_REWARD_AD"] = MonoSingleton<PlayerDataManager>.Instance.GetTotalRewardAdCount() > 0 ? "YES" : "NO";
-        dicParam["DID_PLAYER_EVER_PAY"] = MonoSingleton<PlayerDataManager>.Instance.GetPayCount() > 0 ? "YES" : "NO";
+        dicParam["TILE"] = PlayerDataManager.Instance.GetSelectedTile().id;
+        dicParam["COUNT_UNLOCKED_SONGS"] = PlayerDataManager.Instance.GetUnlokedSongCount();
+        dicParam["DID_PLAYER_EVER_WATCH_REWARD_AD"] = PlayerDataManager.Instance.GetTotalRewardAdCount() > 0 ? "YES" : "NO";
+        dicParam["DID_PLAYER_EVER_PAY"] = PlayerDataManager.Instance.GetPayCount() > 0 ? "YES" : "NO";
 
         int valToSum = 1;
         SendAppEvent("GAME_CONTINUED", valToSum, dicParam);
@@ -283,16 +283,16 @@ public class AppEventManager : MonoSingleton<AppEventManager>
 
         dicParam["PLAYER_ID"] = SystemInfo.deviceUniqueIdentifier;
         dicParam["PLATFORM"] = GetPlatformName();
-        dicParam["PLAYER_TOTAL_PLAY_COUNT"] = MonoSingleton<PlayerDataManager>.Instance.GetTotalPlayCount();
+        dicParam["PLAYER_TOTAL_PLAY_COUNT"] = PlayerDataManager.Instance.GetTotalPlayCount();
         dicParam["SONG_TITLE"] = songData.song.name;
         dicParam["SONG_NUMBER"] = songData.id;
-        dicParam["PLAYER_DAYS_SINCE_INSTALL"] = MonoSingleton<PlayerDataManager>.Instance.GetPlayerDaysSinceInstall();
+        dicParam["PLAYER_DAYS_SINCE_INSTALL"] = PlayerDataManager.Instance.GetPlayerDaysSinceInstall();
         dicParam["IS_SOUND_ON"] = "YES";
-        dicParam["TILE"] = MonoSingleton<PlayerDataManager>.Instance.GetSelectedTile().id;
+        dicParam["TILE"] = PlayerDataManager.Instance.GetSelectedTile().id;
         // Read at call time, so the count includes this song only if the unlock was already saved.
-        dicParam["COUNT_UNLOCKED_SONGS"] = MonoSingleton<PlayerDataManager>.Instance.GetUnlokedSongCount();
-        dicParam["DID_PLAYER_EVER_WATCH_REWARD_AD"] = MonoSingleton<PlayerDataManager>.Instance.GetTotalRewardAdCount() > 0 ? "YES" : "NO";
-        dicParam["DID_PLAYER_EVER_PAY"] = MonoSingleton<PlayerDataManager>.Instance.GetPayCount() > 0 ? "YES" : "NO";
+        dicParam["COUNT_UNLOCKED_SONGS"] = PlayerDataManager.Instance.GetUnlokedSongCount();
+        dicParam["DID_PLAYER_EVER_WATCH_REWARD_AD"] = PlayerDataManager.Instance.GetTotalRewardAdCount() > 0 ? "YES" : "NO";
+        dicParam["DID_PLAYER_EVER_PAY"] = PlayerDataManager.Instance.GetPayCount() > 0 ? "YES" : "NO";
         dicParam["WHERE"] = GetWhere();
         dicParam["FAVORITE_SONG_TITLE"] = GetFavoriteSongName();
 
@@ -321,19 +321,19 @@ public class AppEventManager : MonoSingleton<AppEventManager>
         Dictionary<string, object> dicParam = new Dictionary<string, object>();
         dicParam["TILE_TYPE_BEFORE"] = originTileID;
         dicParam["TILE_TYPE_NEW"] = newTileID;
-        dicParam["PLAYER_DAYS_SINCE_INSTALL"] = MonoSingleton<PlayerDataManager>.Instance.GetPlayerDaysSinceInstall();
-        dicParam["SESSION_COUNT_PLAY"] = MonoSingleton<PlayerDataManager>.Instance.GetSesseionPlayCount();
+        dicParam["PLAYER_DAYS_SINCE_INSTALL"] = PlayerDataManager.Instance.GetPlayerDaysSinceInstall();
+        dicParam["SESSION_COUNT_PLAY"] = PlayerDataManager.Instance.GetSesseionPlayCount();
         dicParam["PLAYER_ID"] = SystemInfo.deviceUniqueIdentifier;
         dicParam["PLATFORM"] = GetPlatformName();
         // Assigning through the indexer replaces an existing key, so setting
         // PLAYER_DAYS_SINCE_INSTALL a second time does not throw as Dictionary.Add would.
-        dicParam["PLAYER_DAYS_SINCE_INSTALL"] = MonoSingleton<PlayerDataManager>.Instance.GetPlayerDaysSinceInstall();
-        dicParam["PLAYER_JEWEL_BALANCE_BEFORE_EVENT"] = MonoSingleton<PlayerDataManager>.Instance.GetOwnJewel();
+        dicParam["PLAYER_DAYS_SINCE_INSTALL"] = PlayerDataManager.Instance.GetPlayerDaysSinceInstall();
+        dicParam["PLAYER_JEWEL_BALANCE_BEFORE_EVENT"] = PlayerDataManager.Instance.GetOwnJewel();
         dicParam["IS_SOUND_ON"] = "YES";
         dicParam["FAVORITE_SONG_TITLE"] = GetFavoriteSongName();
-        dicParam["COUNT_UNLOCKED_SONGS"] = MonoSingleton<PlayerDataManager>.Instance.GetUnlokedSongCount();
-        dicParam["DID_PLAYER_EVER_WATCH_REWARD_AD"] = MonoSingleton<PlayerDataManager>.Instance.GetTotalRewardAdCount() > 0 ? "YES" : "NO";
-        dicParam["DID_PLAYER_EVER_PAY"] = MonoSingleton<PlayerDataManager>.Instance.GetPayCount() > 0 ? "YES" : "NO";
+        dicParam["COUNT_UNLOCKED_SONGS"] = PlayerDataManager.Instance.GetUnlokedSongCount();
+        dicParam["DID_PLAYER_EVER_WATCH_REWARD_AD"] = PlayerDataManager.Instance.GetTotalRewardAdCount() > 0 ? "YES" : "NO";
+        dicParam["DID_PLAYER_EVER_PAY"] = PlayerDataManager.Instance.GetPayCount() > 0 ? "YES" : "NO";
 
         int valToSum = 1;
         SendAppEvent("TILE_CHANGED", valToSum, dicParam);
@@ -345,20 +345,20 @@ public class AppEventManager : MonoSingleton<AppEventManager>
 
         dicParam["PLAYER_ID"] = SystemInfo.deviceUniqueIdentifier;
         dicParam["PLATFORM"] = GetPlatformName();
-        dicParam["PLAYER_TOTAL_PLAY_COUNT"] = MonoSingleton<PlayerDataManager>.Instance.GetTotalPlayCount();
+        dicParam["PLAYER_TOTAL_PLAY_COUNT"] = PlayerDataManager.Instance.GetTotalPlayCount();
         // The unlocked tile is named by its nameEn and id, while TILE below is the currently
         // selected tile.
         dicParam["TILE_NAME"] = tileData.nameEn;
         dicParam["TILE_NUMBER"] = tileData.id;
-        dicParam["PLAYER_DAYS_SINCE_INSTALL"] = MonoSingleton<PlayerDataManager>.Instance.GetPlayerDaysSinceInstall();
+        dicParam["PLAYER_DAYS_SINCE_INSTALL"] = PlayerDataManager.Instance.GetPlayerDaysSinceInstall();
         dicParam["IS_SOUND_ON"] = "YES";
-        dicParam["TILE"] = MonoSingleton<PlayerDataManager>.Instance.GetSelectedTile().id;
+        dicParam["TILE"] = PlayerDataManager.Instance.GetSelectedTile().id;
         dicParam["FAVORITE_SONG_TITLE"] = GetFavoriteSongName();
-        dicParam["COUNT_UNLOCKED_SONGS"] = MonoSingleton<PlayerDataManager>.Instance.GetUnlokedSongCount();
+        dicParam["COUNT_UNLOCKED_SONGS"] = PlayerDataManager.Instance.GetUnlokedSongCount();
         // The tile count appears only in this event.
-        dicParam["COUNT_UNLOCKED_TILES"] = MonoSingleton<PlayerDataManager>.Instance.GetUnlokedTileCount();
-        dicParam["DID_PLAYER_EVER_WATCH_REWARD_AD"] = MonoSingleton<PlayerDataManager>.Instance.GetTotalRewardAdCount() > 0 ? "YES" : "NO";
-        dicParam["DID_PLAYER_EVER_PAY"] = MonoSingleton<PlayerDataManager>.Instance.GetPayCount() > 0 ? "YES" : "NO";
+        dicParam["COUNT_UNLOCKED_TILES"] = PlayerDataManager.Instance.GetUnlokedTileCount();
+        dicParam["DID_PLAYER_EVER_WATCH_REWARD_AD"] = PlayerDataManager.Instance.GetTotalRewardAdCount() > 0 ? "YES" : "NO";
+        dicParam["DID_PLAYER_EVER_PAY"] = PlayerDataManager.Instance.GetPayCount() > 0 ? "YES" : "NO";
 
         dicParam["WHERE"] = GetWhere();
         // Same cost rule as song unlocks: a non-jewel unlock type sends 0 jewels whatever cost was
@@ -388,13 +388,13 @@ public class AppEventManager : MonoSingleton<AppEventManager>
 
         dicParam["PLAYER_ID"] = SystemInfo.deviceUniqueIdentifier;
         dicParam["PLATFORM"] = GetPlatformName();
-        dicParam["PLAY_COUNT_THIS_SONG_BEFORE"] = MonoSingleton<PlayerDataManager>.Instance.GetSongPlayCount(GameManager.currentSong.id) - 1;
+        dicParam["PLAY_COUNT_THIS_SONG_BEFORE"] = PlayerDataManager.Instance.GetSongPlayCount(GameManager.currentSong.id) - 1;
         dicParam["SONG_TITLE"] = GameManager.currentSong.song.name;
         dicParam["SONG_NUMBER"] = GameManager.currentSong.id;
-        dicParam["GIFTBOX_AMOUNT"] = MonoSingleton<GameManager>.Instance.getPresentBoxCount;
+        dicParam["GIFTBOX_AMOUNT"] = GameManager.Instance.getPresentBoxCount;
         // The current tier is mapped by GetGiftBoxPoint, so tiers below 2 are reported as Unknown.
-        dicParam["GIFTBOX_GET_POINT"] = GetGiftBoxPoint(MonoSingleton<GameManager>.Instance.currentTier);
-        dicParam["CONTINUE_COUNT"] = MonoSingleton<GameManager>.Instance.restartCount;
+        dicParam["GIFTBOX_GET_POINT"] = GetGiftBoxPoint(GameManager.Instance.currentTier);
+        dicParam["CONTINUE_COUNT"] = GameManager.Instance.restartCount;
 
         int valToSum = 1;
         SendAppEvent("GIFTBOX_EARNED", valToSum, dicParam);
@@ -406,7 +406,7 @@ public class AppEventManager : MonoSingleton<AppEventManager>
 
         dicParam["PLAYER_ID"] = SystemInfo.deviceUniqueIdentifier;
         dicParam["PLATFORM"] = GetPlatformName();
-        dicParam["PLAY_COUNT_THIS_SONG_BEFORE"] = MonoSingleton<PlayerDataManager>.Instance.GetSongPlayCount(GameManager.currentSong.id) - 1;
+        dicParam["PLAY_COUNT_THIS_SONG_BEFORE"] = PlayerDataManager.Instance.GetSongPlayCount(GameManager.currentSong.id) - 1;
         dicParam["SONG_TITLE"] = GameManager.currentSong.song.name;
         dicParam["SONG_NUMBER"] = GameManager.currentSong.id;
         // A negative extraID means the reward has no numbered item and becomes N/A; otherwise the
@@ -442,7 +442,7 @@ public class AppEventManager : MonoSingleton<AppEventManager>
         {
             // extraID is used as an index into GameDataManager tiles, so a TilePiece reward must
             // carry a valid tile index: extraID 2 yields TilePiece_ followed by tiles[2].nameEn.
-            return "TilePiece_" + MonoSingleton<GameDataManager>.Instance.tiles[rewardInfo.extraID].nameEn;
+            return "TilePiece_" + GameDataManager.Instance.tiles[rewardInfo.extraID].nameEn;
         }
         else if (rewardInfo.reward == RewardType.TileCustomItem)
         {
@@ -483,9 +483,9 @@ public class AppEventManager : MonoSingleton<AppEventManager>
     /// </summary>
     private string GetFavoriteSongName()
     {
-        if (MonoSingleton<PlayerDataManager>.Instance.GetMostPlayedSong() != null)
+        if (PlayerDataManager.Instance.GetMostPlayedSong() != null)
         {
-            return MonoSingleton<PlayerDataManager>.Instance.GetMostPlayedSong().song.name;   
+            return PlayerDataManager.Instance.GetMostPlayedSong().song.name;   
         }
         else
         {
@@ -518,11 +518,11 @@ public class AppEventManager : MonoSingleton<AppEventManager>
     /// </summary>
     string GetWhere()
     {
-        if (MonoSingleton<SceneControlManager>.Instance.currentSceneType == SceneType.Lobby)
+        if (SceneControlManager.Instance.currentSceneType == SceneType.Lobby)
         {
             return "Lobby";
         }
-        else if (MonoSingleton<SceneControlManager>.Instance.currentSceneType == SceneType.Game)
+        else if (SceneControlManager.Instance.currentSceneType == SceneType.Game)
         {
             return "In-game";
         }

@@ -22,6 +22,6 @@ public class BackBlocking : MonoSingleton<BackBlocking>
 
     public void OnClickBackBlock()
     {
-        MonoSingleton<PopupManager>.Instance.CloseByBackBlock();
+        PopupManager.Instance.CloseByBackBlock();
     }
 }

@@ -8,6 +8,6 @@ public class BannerScreenPanel : MonoBehaviour
     private void Awake()
     {
         RectTransform rect = GetComponent<RectTransform>();
-        rect.offsetMin = rect.offsetMin + new Vector2(0f, MonoSingleton<AdMobManager>.Instance.CalculateBannerHeight());
+        rect.offsetMin = rect.offsetMin + new Vector2(0f, AdMobManager.Instance.CalculateBannerHeight());
     }
 }

@@ -21,12 +21,12 @@ public class DynamicCanvasScaler : MonoBehaviour
 
     void Start()
     {
-        this.scaler.referenceResolution = MonoSingleton<UIManager>.Instance.referenceResolution;
+        this.scaler.referenceResolution = UIManager.Instance.referenceResolution;
 
         if (this.isDynamicScale)
         {
-            MonoSingleton<UIManager>.Instance.eventOrientation += this.SetResolution;
-            SetResolution(MonoSingleton<UIManager>.Instance.CurrentOrientationLandscapeOrPortrait);
+            UIManager.Instance.eventOrientation += this.SetResolution;
+            SetResolution(UIManager.Instance.CurrentOrientationLandscapeOrPortrait);
         }
     }
 
@@ -34,7 +34,7 @@ public class DynamicCanvasScaler : MonoBehaviour
     {
         if (this.isDynamicScale)
         {
-            MonoSingleton<UIManager>.Instance.eventOrientation -= this.SetResolution;
+            UIManager.Instance.eventOrientation -= this.SetResolution;
         }
     }
 

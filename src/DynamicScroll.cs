@@ -102,12 +102,12 @@ public abstract class DynamicScroll<T> : ScrollRect
     {
         for (int i = 0; i < items.Count; i++)
         {
-            MonoSingleton<ObjectGenerator>.Instance.UnActiveObject(items[i].gameObject);
+            ObjectGenerator.Instance.UnActiveObject(items[i].gameObject);
         }
         items.Clear();
         if (lastItemObject != null)
         {
-            MonoSingleton<ObjectGenerator>.Instance.UnActiveObject(lastItemObject);
+            ObjectGenerator.Instance.UnActiveObject(lastItemObject);
             lastItemObject = null;
         }
 
@@ -115,7 +115,7 @@ public abstract class DynamicScroll<T> : ScrollRect
         // The pool never exceeds the data count, so a short list gets one object per entry.
         while (items.Count < dataList.Count && items.Count < itemCountInContentRect)
         {
-            DynamicScrollItem<T> item = MonoSingleton<ObjectGenerator>.Instance.GenerateObject(itemPrefab.gameObject, content).GetComponent<DynamicScrollItem<T>>();
+            DynamicScrollItem<T> item = ObjectGenerator.Instance.GenerateObject(itemPrefab.gameObject, content).GetComponent<DynamicScrollItem<T>>();
             RectTransform rectItem = item.GetComponent<RectTransform>();
             rectItem.anchorMin = new Vector2(0f, 1f);
             rectItem.anchorMax = new Vector2(0f, 1f);
@@ -131,7 +131,7 @@ public abstract class DynamicScroll<T> : ScrollRect
         // next SetScroll hands it back with the items.
         if (lastItem != null)
         {
-            lastItemObject = MonoSingleton<ObjectGenerator>.Instance.GenerateObject(lastItem.gameObject, content);
+            lastItemObject = ObjectGenerator.Instance.GenerateObject(lastItem.gameObject, content);
             RectTransform rectItem = lastItemObject.GetComponent<RectTransform>();
             rectItem.anchorMin = new Vector2(0f, 1f);
             rectItem.anchorMax = new Vector2(0f, 1f);

@@ -13,14 +13,14 @@ public class EffectManager : MonoSingleton<EffectManager>
 
     public void PlayEffect(RewardType reward, EffectType effect, int count, Vector2 startViewportPos, Vector2 endViewportPos)
     {
-        Vector2 size = MonoSingleton<UIManager>.Instance.referenceResolution;
+        Vector2 size = UIManager.Instance.referenceResolution;
         Vector2 start = new Vector2((startViewportPos.x - 0.5f) * size.x, (startViewportPos.y - 0.5f) * size.y);
         Vector2 end = new Vector2((endViewportPos.x - 0.5f) * size.x, (endViewportPos.y - 0.5f) * size.y);
         for (int i = 0; i < count; i++)
         {
             Image icon = new GameObject(reward.ToString()).AddComponent<Image>();
             icon.transform.SetParent(this.transform, false);
-            icon.sprite = MonoSingleton<UIManager>.Instance.UISpriteLink.jewel;
+            icon.sprite = UIManager.Instance.UISpriteLink.jewel;
             Vector2 spreadPos = start + new Vector2(Random.Range(-spread, spread), Random.Range(-spread, spread));
             StartCoroutine(SpreadMove(icon.transform, start, spreadPos, end));
         }

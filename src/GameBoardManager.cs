@@ -79,15 +79,15 @@ public class GameBoardManager : MonoSingleton<GameBoardManager>
     public void MoveBoard()
     {
         //해당 라인의 리스트 중 마지막까지 턴 상태
-        if (MonoSingleton<GameManager>.Instance.isPlaying && createdTile.Count == 0 && createChordIndex >= chordList.Count)
+        if (GameManager.Instance.isPlaying && createdTile.Count == 0 && createChordIndex >= chordList.Count)
         {
-            if (MonoSingleton<GameManager>.Instance.isBonusTime)
+            if (GameManager.Instance.isBonusTime)
             {
-                MonoSingleton<GameManager>.Instance.BonusEnd();
+                GameManager.Instance.BonusEnd();
             }
             else
             {
-                MonoSingleton<GameManager>.Instance.SongClear();
+                GameManager.Instance.SongClear();
             }
             return;
         }
@@ -142,7 +142,7 @@ public class GameBoardManager : MonoSingleton<GameBoardManager>
         else if (createdTile[0].isClearTile && board.anchoredPosition.y + createdTile[0].transform.localPosition.y < -tileHeight * createdTile[0].GetTileLength())
         {
             //타일을 비활성화 보관객체에 보관시킨다.
-            MonoSingleton<ObjectGenerator>.Instance.UnActiveObject(createdTile[0].gameObject);
+            ObjectGenerator.Instance.UnActiveObject(createdTile[0].gameObject);
             // A cleared tile is recycled only after its whole length has passed. For example, a
             // 3-row long tile waits until its bottom is below -3 * tileHeight. The next tile then
             // becomes the front one.
@@ -198,9 +198,9 @@ public class GameBoardManager : MonoSingleton<GameBoardManager>
         }
 
         //선물 상자 행 생성 가능 여부
-        int createableTier = MonoSingleton<GameManager>.Instance.currentTier < 3 ? 2 : 5;
+        int createableTier = GameManager.Instance.currentTier < 3 ? 2 : 5;
         //선물상자가 생성 가능한 Tier인지
-        if (!MonoSingleton<GameManager>.Instance.GetCanPresentBoxCreate(createableTier))
+        if (!GameManager.Instance.GetCanPresentBoxCreate(createableTier))
         {
             presentBoxRow = -1;
             return;
@@ -250,7 +250,7 @@ public class GameBoardManager : MonoSingleton<GameBoardManager>
         // the list is empty.
         for (int i = 0; i < createdTile.Count; i--, i++)
         {
-            MonoSingleton<ObjectGenerator>.Instance.UnActiveObject(createdTile[i].gameObject);
+            ObjectGenerator.Instance.UnActiveObject(createdTile[i].gameObject);
             createdTile.RemoveAt(i);
         }
 
@@ -262,20 +262,20 @@ public class GameBoardManager : MonoSingleton<GameBoardManager>
         totalLine = lineCount;
         // For example, a reference width of 1080 on 4 lines gives tileWidth 270 and tileHeight
         // about 476.7, and a 1920-high board then gives maxTileRow about 5.03.
-        tileWidth = MonoSingleton<UIManager>.Instance.referenceResolution.x / totalLine;
+        tileWidth = UIManager.Instance.referenceResolution.x / totalLine;
         tileHeight = tileWidth * tileRatio;
         maxTileRow = (board.rect.height / tileHeight) + 1;
         board.anchoredPosition = Vector2.zero;
-        MonoSingleton<GameLine>.Instance.SetLine(lineCount);
+        GameLine.Instance.SetLine(lineCount);
         // Warms the pool with one screenful plus a spare (6 when maxTileRow is 5.03). Normal tiles
         // get twice as many because a Normal_Double chord spawns two of them.
         int inAdvaceCount = (int)maxTileRow + 1;
-        MonoSingleton<ObjectGenerator>.Instance.GenerateInAdvance(tileNormalPrefab, inAdvaceCount * 2);
-        MonoSingleton<ObjectGenerator>.Instance.GenerateInAdvance(tileLongPrefab, inAdvaceCount);
-        MonoSingleton<ObjectGenerator>.Instance.GenerateInAdvance(tileNormalBigPrefab, inAdvaceCount);
-        MonoSingleton<ObjectGenerator>.Instance.GenerateInAdvance(tileLongBigPrefab, inAdvaceCount);
-        MonoSingleton<ObjectGenerator>.Instance.GenerateInAdvance(tileBonusPrefab, bonusTileCountMax);
-        MonoSingleton<ObjectGenerator>.Instance.GenerateInAdvance(tilePresentBoxPrefab, 1);
+        ObjectGenerator.Instance.GenerateInAdvance(tileNormalPrefab, inAdvaceCount * 2);
+        ObjectGenerator.Instance.GenerateInAdvance(tileLongPrefab, inAdvaceCount);
+        ObjectGenerator.Instance.GenerateInAdvance(tileNormalBigPrefab, inAdvaceCount);
+        ObjectGenerator.Instance.GenerateInAdvance(tileLongBigPrefab, inAdvaceCount);
+        ObjectGenerator.Instance.GenerateInAdvance(tileBonusPrefab, bonusTileCountMax);
+        ObjectGenerator.Instance.GenerateInAdvance(tilePresentBoxPrefab, 1);
         // Columns must be ready before the initial spawn below indexes into them.
         putTilePosList = SongParser.GetTilePosList(chordList, totalLine);
         SetPresentBoxRow();
@@ -301,7 +301,7 @@ public class GameBoardManager : MonoSingleton<GameBoardManager>
     /// </summary>
     private void GenerateNormalTile(List<Note> noteList, int col, int row)
     {
-        TileNormal tile = MonoSingleton<ObjectGenerator>.Instance.GenerateObject(tileNormalPrefab, board.transform).GetComponent<TileNormal>();
+        TileNormal tile = ObjectGenerator.Instance.GenerateObject(tileNormalPrefab, board.transform).GetComponent<TileNormal>();
         tile.SetData(noteList, col, row, 1);
         tile.type = TileType.Normal;
         createdTile.Add(tile);
@@ -334,7 +334,7 @@ public class GameBoardManager : MonoSingleton<GameBoardManager>
 
     private void GenerateLongTile(List<Note> noteList, int col, int row, int length)
     {
-        TileLong tile = MonoSingleton<ObjectGenerator>.Instance.GenerateObject(tileLongPrefab, board.transform).GetComponent<TileLong>();
+        TileLong tile = ObjectGenerator.Instance.GenerateObject(tileLongPrefab, board.transform).GetComponent<TileLong>();
         tile.SetData(noteList, col, row, length);
         tile.type = TileType.Long;
         createdTile.Add(tile);
@@ -363,7 +363,7 @@ public class GameBoardManager : MonoSingleton<GameBoardManager>
 
     private void GenerateNormalBigTile(List<Note> noteList, int col, int row, int length)
     {
-        TileNormalBig tile = MonoSingleton<ObjectGenerator>.Instance.GenerateObject(tileNormalBigPrefab, board.transform).GetComponent<TileNormalBig>();
+        TileNormalBig tile = ObjectGenerator.Instance.GenerateObject(tileNormalBigPrefab, board.transform).GetComponent<TileNormalBig>();
         tile.SetData(noteList, col, row, length);
         tile.type = TileType.NormalBig;
         createdTile.Add(tile);
@@ -373,7 +373,7 @@ public class GameBoardManager : MonoSingleton<GameBoardManager>
 
     private void GenerateLongBigTile(List<Note> noteList, int col, int row, int length)
     {
-        TileLongBig tile = MonoSingleton<ObjectGenerator>.Instance.GenerateObject(tileLongBigPrefab, board.transform).GetComponent<TileLongBig>();
+        TileLongBig tile = ObjectGenerator.Instance.GenerateObject(tileLongBigPrefab, board.transform).GetComponent<TileLongBig>();
         tile.SetData(noteList, col, row, length); 
         tile.type = TileType.LongBig;
         createdTile.Add(tile);
@@ -419,7 +419,7 @@ public class GameBoardManager : MonoSingleton<GameBoardManager>
 
     private void GeneratePresentBoxTile(int col, int row)
     {
-        TilePresentBox tile = MonoSingleton<ObjectGenerator>.Instance.GenerateObject(tilePresentBoxPrefab, board.transform).GetComponent<TilePresentBox>();
+        TilePresentBox tile = ObjectGenerator.Instance.GenerateObject(tilePresentBoxPrefab, board.transform).GetComponent<TilePresentBox>();
         tile.SetData(null, col, row, 1);
         tile.type = TileType.PresentBox;
         createdTile.Add(tile);
@@ -438,10 +438,10 @@ public class GameBoardManager : MonoSingleton<GameBoardManager>
         int startRow = (int)(-(int)(board.anchoredPosition.y / tileHeight) + maxTileRow);//보드 위치로 부터의 높이
 
         //선물상자 생성 가능한지
-        bool canPresentBoxCreate = MonoSingleton<GameManager>.Instance.GetCanPresentBoxCreate(MonoSingleton<GameManager>.Instance.currentTier);
+        bool canPresentBoxCreate = GameManager.Instance.GetCanPresentBoxCreate(GameManager.Instance.currentTier);
 
         int bonusTileCreateCount = 0;
-        int tileCount = MonoSingleton<GameManager>.Instance.IsPlayedTier(MonoSingleton<GameManager>.Instance.currentTier) ? bonusTileCountMin : bonusTileCountMax;
+        int tileCount = GameManager.Instance.IsPlayedTier(GameManager.Instance.currentTier) ? bonusTileCountMin : bonusTileCountMax;
 
         while (bonusTileCreateCount < tileCount)
         {
@@ -449,7 +449,7 @@ public class GameBoardManager : MonoSingleton<GameBoardManager>
             {
                 if (Random.Range(0, 10) < 9 && bonusTileCreateCount < tileCount)
                 {
-                    TileBonus tile = MonoSingleton<ObjectGenerator>.Instance.GenerateObject(tileBonusPrefab, board.transform).GetComponent<TileBonus>();
+                    TileBonus tile = ObjectGenerator.Instance.GenerateObject(tileBonusPrefab, board.transform).GetComponent<TileBonus>();
                     tile.SetData(null, i, startRow, 1);
                     tile.type = TileType.Bonus;
                     createdTile.Add(tile);
@@ -490,7 +490,7 @@ public class GameBoardManager : MonoSingleton<GameBoardManager>
         // gives row -3.
         int feverRow = GetCurrentRow() - 2;
         int col = Random.Range(0, totalLine);
-        TileReStart tile = MonoSingleton<ObjectGenerator>.Instance.GenerateObject(tileReStartPrefab, board.transform).GetComponent<TileReStart>();
+        TileReStart tile = ObjectGenerator.Instance.GenerateObject(tileReStartPrefab, board.transform).GetComponent<TileReStart>();
         tile.SetData(null, col , feverRow , 1);
         // Inserted at index 0 so it becomes the front tile for DeleteOutChord and the in-order
         // scans.
@@ -505,7 +505,7 @@ public class GameBoardManager : MonoSingleton<GameBoardManager>
         {
             if (totalLine == gameMode.line) 
             {
-                TileStart tile = MonoSingleton<ObjectGenerator>.Instance.GenerateObject(tileStartPrefab, board.transform).GetComponent<TileStart>();
+                TileStart tile = ObjectGenerator.Instance.GenerateObject(tileStartPrefab, board.transform).GetComponent<TileStart>();
                 // Matching modes take columns 0, 2, 4 and so on in row 1, in the order
                 // modeList.Values yields them.
                 tile.SetData(null, index * 2, 1, 1);
@@ -588,7 +588,7 @@ public class GameBoardManager : MonoSingleton<GameBoardManager>
             {
                 if (createdTile[i].row == tile.row && createdTile[i].type == tile.type)
                 {
-                    MonoSingleton<ObjectGenerator>.Instance.UnActiveObject(createdTile[i].gameObject);
+                    ObjectGenerator.Instance.UnActiveObject(createdTile[i].gameObject);
                     createdTile.RemoveAt(i);
                     i--;
                 }
@@ -622,13 +622,13 @@ public class GameBoardManager : MonoSingleton<GameBoardManager>
     //타일이 아닌 부분 터치
     public void TouchOtherSpace() //인트형 연산으로 인해 y 값 정확성 떨어짐 0,0은 아래 왼쪽에 있다고 간주
     {
-        if (!MonoSingleton<GameManager>.Instance.isPlaying)
+        if (!GameManager.Instance.isPlaying)
         {
             return;
         }
         Vector2 touchPos = new Vector2(0,0);
         bool isOtherSpaceTouched = false;
-        float canvasScale = MonoSingleton<UIManager>.Instance.GetCanvasScale();
+        float canvasScale = UIManager.Instance.GetCanvasScale();
         // Uses the first touch whose cell holds no tile, in canvas units like the tile sizes; with
         // none, nothing is judged.
         for (int i = 0; i < Input.touchCount; i++)
@@ -660,10 +660,10 @@ public class GameBoardManager : MonoSingleton<GameBoardManager>
         if (IsTouchGameOver(touchBlockPos))
         {
             //게임 오버 오브젝트를 만든다.
-            GameObject failObject = MonoSingleton<ObjectGenerator>.Instance.GenerateObject(tileFailPrefab, board);
+            GameObject failObject = ObjectGenerator.Instance.GenerateObject(tileFailPrefab, board);
             failObject.GetComponent<RectTransform>().sizeDelta = new Vector2(tileWidth, tileHeight);
             failObject.transform.localPosition = new Vector2(tileWidth * col, tileHeight * row);
-            MonoSingleton<GameManager>.Instance.GameOver(row);
+            GameManager.Instance.GameOver(row);
         }
     }
     //터치 된 타일을 리턴
@@ -744,7 +744,7 @@ public class GameBoardManager : MonoSingleton<GameBoardManager>
             //Clear된 블록을 전부 삭제 시킨다.
             if (createdTile[i].isClearTile)
             {
-                MonoSingleton<ObjectGenerator>.Instance.UnActiveObject(createdTile[i].gameObject);
+                ObjectGenerator.Instance.UnActiveObject(createdTile[i].gameObject);
                 createdTile.RemoveAt(i);
                 i--;
             }

@@ -14,7 +14,7 @@ public class GameLine : MonoSingleton<GameLine>
             new GameObject("Line").AddComponent<Image>().transform.SetParent(this.transform, false);
         }
 
-        float width = MonoSingleton<UIManager>.Instance.referenceResolution.x;
+        float width = UIManager.Instance.referenceResolution.x;
         for (int i = 0; i < this.transform.childCount; i++)
         {
             RectTransform line = this.transform.GetChild(i) as RectTransform;

@@ -58,7 +58,7 @@ public class LobbySongButton : DynamicScrollItem<SongData>
     public override void Refresh()
     {
         // 원곡 정보
-        var data = MonoSingleton<LocalizingStringManager>.Instance.GetSongInfo(songData.id).Split('-');
+        var data = LocalizingStringManager.Instance.GetSongInfo(songData.id).Split('-');
         // The localized info string is split on '-', with the composer before the first dash and
         // the title after it: "A - B" gives name "B" and composer "A". Any text after a second
         // dash is dropped.
@@ -69,7 +69,7 @@ public class LobbySongButton : DynamicScrollItem<SongData>
         textSongID.text = (songData.id + 1).ToString();
 
         // 즐겨찾기 UI
-        toggleFavorite.isOn = MonoSingleton<PlayerDataManager>.Instance.IsFavoriteSong(songData.id);
+        toggleFavorite.isOn = PlayerDataManager.Instance.IsFavoriteSong(songData.id);
 
         // 태그
         if (songData.tag == TagType.None)
@@ -85,17 +85,17 @@ public class LobbySongButton : DynamicScrollItem<SongData>
             imageTag.transform.GetComponent<RectTransform>().anchoredPosition = new Vector2(textSongName.preferredWidth + 10f, 0);
 
             // The shared tag sprite array is indexed by the tag enum value.
-            imageTag.sprite = MonoSingleton<UIManager>.Instance.UISpriteLink.tagImage[(int)songData.tag];
+            imageTag.sprite = UIManager.Instance.UISpriteLink.tagImage[(int)songData.tag];
         }
 
-        tierUI.ShowTier(MonoSingleton<PlayerDataManager>.Instance.GetSongTier(songData.id), true);
+        tierUI.ShowTier(PlayerDataManager.Instance.GetSongTier(songData.id), true);
 
         // 잠금 UI
         SetLockUI();
 
         // 난이도
         difficultyTag.sprite = spritedifficultyTag[(int)songData.difficulty];
-        MonoSingleton<LocalizingStringManager>.Instance.SetLangValue(textDifficulty, "Difficulty_" + songData.difficulty);
+        LocalizingStringManager.Instance.SetLangValue(textDifficulty, "Difficulty_" + songData.difficulty);
 
         // Runs after SetLockUI, so the filled-in lock panel is visible only while the song is
         // still locked.
@@ -107,12 +107,12 @@ public class LobbySongButton : DynamicScrollItem<SongData>
 
     private void SetLockUI()
     {
-        lockUI.SetLockUI(songData.unlock, MonoSingleton<PlayerDataManager>.Instance.GetSongCollect(songData.id), songData.price);
+        lockUI.SetLockUI(songData.unlock, PlayerDataManager.Instance.GetSongCollect(songData.id), songData.price);
     }
 
     private void SetObjectByUnlocked()
     {
-        bool isUnlocked = MonoSingleton<PlayerDataManager>.Instance.isUnlockedSong(songData.id);
+        bool isUnlocked = PlayerDataManager.Instance.isUnlockedSong(songData.id);
 
         playButton.gameObject.SetActive(isUnlocked);
         lockUI.gameObject.SetActive(!isUnlocked);
@@ -140,7 +140,7 @@ public class LobbySongButton : DynamicScrollItem<SongData>
             rankChangeUI.gameObject.SetActive(true);
 
             // Rank comes from the row position and is one-based, so index 0 shows rank 1.
-            MonoSingleton<LocalizingStringManager>.Instance.SetLangValueParam(textRank, "Rank_Unit", (index + 1).ToString());
+            LocalizingStringManager.Instance.SetLangValueParam(textRank, "Rank_Unit", (index + 1).ToString());
 
             // Today's week number (weeks start Monday, and the first week has at least four days)
             // is wrapped over the available weekly sets; week 27 with 4 sets picks set 3.
@@ -149,22 +149,22 @@ public class LobbySongButton : DynamicScrollItem<SongData>
             int currentWeek = System.Globalization.CultureInfo.InvariantCulture.Calendar.GetWeekOfYear(
                     DateTime.Today,
                     System.Globalization.CalendarWeekRule.FirstFourDayWeek,
-                    DayOfWeek.Monday) % MonoSingleton<GameDataManager>.Instance.popularSongData.Length;
+                    DayOfWeek.Monday) % GameDataManager.Instance.popularSongData.Length;
 
             // The rank change is looked up by this row's index in the same weekly set.
-            rankChangeUI.SetRankChange(MonoSingleton<GameDataManager>.Instance.popularSongData[currentWeek].Rankfluctuation[index]);
+            rankChangeUI.SetRankChange(GameDataManager.Instance.popularSongData[currentWeek].Rankfluctuation[index]);
 
-            Sprite[] rankTops = MonoSingleton<UIManager>.Instance.UISpriteLink.rankTop;
+            Sprite[] rankTops = UIManager.Instance.UISpriteLink.rankTop;
 
             // Each row before the last sprite gets its own sprite, and later rows share the last
             // one; with 4 sprites, ranks 1 to 3 get their own and rank 4 onward use the fourth.
             if (index < rankTops.Length - 1)
             {
-                imageTiara.sprite = MonoSingleton<UIManager>.Instance.UISpriteLink.rankTop[index];
+                imageTiara.sprite = UIManager.Instance.UISpriteLink.rankTop[index];
             }
             else
             {
-                imageTiara.sprite = MonoSingleton<UIManager>.Instance.UISpriteLink.rankTop[rankTops.Length - 1];
+                imageTiara.sprite = UIManager.Instance.UISpriteLink.rankTop[rankTops.Length - 1];
             }
 
             // The tiara sprites can differ in size, so the image is resized to each one.
@@ -180,23 +180,23 @@ public class LobbySongButton : DynamicScrollItem<SongData>
 
     public void OnPressPlayGame()
     {
-        if (MonoSingleton<PlayerDataManager>.Instance.isUnlockedSong(songData.id))
+        if (PlayerDataManager.Instance.isUnlockedSong(songData.id))
         {
             // Stored statically so SongListScroll can scroll back to this song when the lobby
             // loads again.
             GameManager.currentSong = songData;
             // The song preview is stopped before the scene change.
-            MonoSingleton<SongPlayManager>.Instance.StopSong();
-            MonoSingleton<SoundManager>.Instance.PlaySFX("mcpt_lobby_play");
-            MonoSingleton<SceneControlManager>.Instance.LoadSceneAsync(SceneType.Game, LoadingType.Fade_Default);
+            SongPlayManager.Instance.StopSong();
+            SoundManager.Instance.PlaySFX("mcpt_lobby_play");
+            SceneControlManager.Instance.LoadSceneAsync(SceneType.Game, LoadingType.Fade_Default);
         }
     }
 
     public void OnPressPlaySong()
     {
-        if (MonoSingleton<PlayerDataManager>.Instance.isUnlockedSong(songData.id))
+        if (PlayerDataManager.Instance.isUnlockedSong(songData.id))
         {
-                MonoSingleton<SongPlayManager>.Instance.PlaySong(songData.song);
+                SongPlayManager.Instance.PlaySong(songData.song);
         }
     }
 
@@ -205,32 +205,32 @@ public class LobbySongButton : DynamicScrollItem<SongData>
     /// </summary>
     public void UnlockSong()
     {
-        if (MonoSingleton<PlayerDataManager>.Instance.isUnlockedSong(songData.id))
+        if (PlayerDataManager.Instance.isUnlockedSong(songData.id))
             return;
 
         switch (songData.unlock)
         {
             case UnlockType.Jewel:
-                if (MonoSingleton<PlayerDataManager>.Instance.GetOwnJewel() >= songData.price)
+                if (PlayerDataManager.Instance.GetOwnJewel() >= songData.price)
                 {
                     // Collect progress is raised by the full price before the jewels are spent,
                     // and ShowUnlock then checks the resulting unlock state.
-                    MonoSingleton<PlayerDataManager>.Instance.GainSongCollect(songData.id, songData.price);
+                    PlayerDataManager.Instance.GainSongCollect(songData.id, songData.price);
 
-                    MonoSingleton<PlayerDataManager>.Instance.UseJewel(songData.price, ConsumedBy.UnlockSong);
+                    PlayerDataManager.Instance.UseJewel(songData.price, ConsumedBy.UnlockSong);
                     ShowUnlock();
                 }
                 else
                 {
                     // Without enough jewels, the rewarded-ad popup opens instead.
-                    MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupRewardAd);
+                    PopupManager.Instance.Open(PopupType.PopupRewardAd);
                 }
                 break;
             case UnlockType.AD:
-                MonoSingleton<SoundManager>.Instance.PlaySFX("mcpt_common_click");
+                SoundManager.Instance.PlaySFX("mcpt_common_click");
                 // ShowUnlock is called only after AdMobManager.Update grants the reward, and it is
                 // never called if the video was not loaded.
-                MonoSingleton<AdMobManager>.Instance.ShowRewardAd(new RewardInfo(RewardType.SongUnlockCount, 1, songData.id), ShowUnlock);
+                AdMobManager.Instance.ShowRewardAd(new RewardInfo(RewardType.SongUnlockCount, 1, songData.id), ShowUnlock);
                 break;
         }
     }
@@ -241,7 +241,7 @@ public class LobbySongButton : DynamicScrollItem<SongData>
     /// </summary>
     public void ShowUnlock()
     {
-        if (MonoSingleton<PlayerDataManager>.Instance.isUnlockedSong(songData.id))
+        if (PlayerDataManager.Instance.isUnlockedSong(songData.id))
         {
             StartCoroutine(UnlockCoroutine());
         }
@@ -273,11 +273,11 @@ public class LobbySongButton : DynamicScrollItem<SongData>
 
         if (isOn)
         {
-            MonoSingleton<PlayerDataManager>.Instance.AddFavoriteSong(songData.id);
+            PlayerDataManager.Instance.AddFavoriteSong(songData.id);
         }
         else
         {
-            MonoSingleton<PlayerDataManager>.Instance.RemoveFavoriteSong(songData.id);
+            PlayerDataManager.Instance.RemoveFavoriteSong(songData.id);
         }
     }
 }

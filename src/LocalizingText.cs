@@ -24,6 +24,6 @@ public class LocalizingText : MonoBehaviour
 
     public void Localizing()
     {
-        MonoSingleton<LocalizingStringManager>.Instance.SetLangValue(localizingText, key);
+        LocalizingStringManager.Instance.SetLangValue(localizingText, key);
     }
 }

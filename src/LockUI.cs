@@ -37,7 +37,7 @@ public class LockUI : MonoBehaviour
                 break;
         }
         // The icon and background arrays are both indexed by the UnlockType value.
-        imageLockType.sprite = MonoSingleton<UIManager>.Instance.UISpriteLink.unlockImage[(int)unlock];
+        imageLockType.sprite = UIManager.Instance.UISpriteLink.unlockImage[(int)unlock];
         imageLockType.SetNativeSize();
         imageBackground.sprite = spriteBackground[(int)unlock];
         

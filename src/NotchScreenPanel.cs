@@ -12,7 +12,7 @@ public class NotchScreenPanel : MonoBehaviour
 
     void Awake()
     {
-        if (MonoSingleton<UIManager>.Instance.IsNotchScreen())
+        if (UIManager.Instance.IsNotchScreen())
         {
             this.SetNotchScreenPanel();
         }

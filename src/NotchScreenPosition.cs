@@ -8,7 +8,7 @@ public class NotchScreenPosition : MonoBehaviour
 {
     void Start()
     {
-        if (MonoSingleton<UIManager>.Instance.IsNotchScreen())
+        if (UIManager.Instance.IsNotchScreen())
         {
             this.SetNotchScreenPosition();
         }

@@ -46,7 +46,7 @@ public class Popup : MonoBehaviour
 
     public virtual void OnPopupClose()
     {
-        MonoSingleton<PopupManager>.Instance.Close();
+        PopupManager.Instance.Close();
 
         if (this.closeEvent != null)
         {

@@ -20,7 +20,7 @@ public class PopupCommon : Popup
 
     public void SetData (QuestionMessageType questionType, System.Action callback)
     {
-        MonoSingleton<LocalizingStringManager>.Instance.SetLangValue(textQuestion, questionMessage[(int)questionType]);
+        LocalizingStringManager.Instance.SetLangValue(textQuestion, questionMessage[(int)questionType]);
         this.callback = callback;
     }
 

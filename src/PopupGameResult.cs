@@ -68,7 +68,7 @@ public class PopupGameResult : Popup
         if(rewardAdJewelCount > 0)
         {
             PlayerDataManager.Instance.GetReward(new RewardInfo(RewardType.Jewel, rewardAdJewelCount), EarnedBy.GameReward);
-            MonoSingleton<EffectManager>.Instance.PlayEffect(RewardType.Jewel, EffectType.Spread_Move, rewardAdJewelCount, new Vector2(0.5f,0.5f), UIManager.Instance.GetJewelViewportPos());
+            EffectManager.Instance.PlayEffect(RewardType.Jewel, EffectType.Spread_Move, rewardAdJewelCount, new Vector2(0.5f,0.5f), UIManager.Instance.GetJewelViewportPos());
         }
 
         // Tiers 4 to 6 play the pink star sounds 01 to 03, so tier 5 plays pink_star_02. Tiers 1
@@ -188,6 +188,6 @@ public class PopupGameResult : Popup
         // The label counts the bonus twice, once for the share granted in SetData and once for the
         // ad: 10 collected with a bonus of 5 shows "+20".
         textCollectedJewel.text = string.Format("+{0}", GameManager.Instance.collectedJewel + rewardAdJewelCount * 2);
-        MonoSingleton<EffectManager>.Instance.PlayEffect(RewardType.Jewel, EffectType.Spread_Move, rewardAdJewelCount,new Vector2(0.5f,0.5f), UIManager.Instance.GetJewelViewportPos());
+        EffectManager.Instance.PlayEffect(RewardType.Jewel, EffectType.Spread_Move, rewardAdJewelCount,new Vector2(0.5f,0.5f), UIManager.Instance.GetJewelViewportPos());
     }
 }

@@ -67,7 +67,7 @@ public class PopupManager : MonoSingleton<PopupManager>
     private void SetBackBlock()
     {
         Popup popup = GetCurrentPopup();
-        BackBlocking backBlocking = MonoSingleton<BackBlocking>.Instance;
+        BackBlocking backBlocking = BackBlocking.Instance;
         backBlocking.gameObject.SetActive(popup != null);
         if (popup != null)
         {
@@ -94,7 +94,7 @@ public class PopupManager : MonoSingleton<PopupManager>
                 popup.OnPopupClose();
             }
         }
-        else if (MonoSingleton<SceneControlManager>.Instance.currentSceneType == SceneType.Lobby)
+        else if (SceneControlManager.Instance.currentSceneType == SceneType.Lobby)
         {
             (Open(PopupType.PopupCommon) as PopupCommon).SetData(QuestionMessageType.Quit_Game, Application.Quit);
         }

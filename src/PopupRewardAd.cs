@@ -55,7 +55,7 @@ public class PopupRewardAd : Popup
 
     void GainEffect()
     {
-        MonoSingleton<EffectManager>.Instance.PlayEffect(RewardType.Jewel, EffectType.Spread_Move, rewardJewelCount, new Vector2(0.5f,0.5f),UIManager.Instance.GetJewelViewportPos());
+        EffectManager.Instance.PlayEffect(RewardType.Jewel, EffectType.Spread_Move, rewardJewelCount, new Vector2(0.5f,0.5f),UIManager.Instance.GetJewelViewportPos());
         PlayerDataManager.Instance.ViewDailyRewardAd();
         OnPopupClose();
     }

@@ -20,8 +20,8 @@ public class SceneClass : MonoBehaviour
     public virtual void Awake()
     {
         this.LoadFirstObject();
-        MonoSingleton<SceneControlManager>.Instance.currentScene = this;
-        MonoSingleton<SceneControlManager>.Instance.currentSceneType = this.sceneType;
+        SceneControlManager.Instance.currentScene = this;
+        SceneControlManager.Instance.currentSceneType = this.sceneType;
     }
 
     public virtual void Start()
@@ -58,6 +58,6 @@ public class SceneClass : MonoBehaviour
 
     public virtual void SetCurrencyLayer()
     {
-        MonoSingleton<UIManager>.Instance.SetJewelCurrencyLayer(false);
+        UIManager.Instance.SetJewelCurrencyLayer(false);
     }
 }

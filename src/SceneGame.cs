@@ -12,5 +12,5 @@ public class SceneGame : SceneClass
 		Application.targetFrameRate = GlobalSetting.FPS;
 	}
 
-	public override void SetCurrencyLayer() { MonoSingleton<UIManager>.Instance.HideJewelCurrencyLayer(); }
+	public override void SetCurrencyLayer() { UIManager.Instance.HideJewelCurrencyLayer(); }
 }

@@ -11,24 +11,24 @@ public class SceneLobby : SceneClass
 	{
 		base.OnSceneShow();
 
-		if (MonoSingleton<SceneControlManager>.Instance.oldSceneType == SceneType.Title)
-			MonoSingleton<SoundManager>.Instance.PlaySFX("mcpt_signal");
+		if (SceneControlManager.Instance.oldSceneType == SceneType.Title)
+			SoundManager.Instance.PlaySFX("mcpt_signal");
 
 		Application.targetFrameRate = GlobalSetting.LOW_FPS;
 
 		//노트 아이콘 갱신
-		MonoSingleton<LobbyManager>.Instance.SetSelectedTileIcon();
+		LobbyManager.Instance.SetSelectedTileIcon();
 
 		//Select My Note의 알림 갱신
-		MonoSingleton<LobbyManager>.Instance.SetSelectButtonNotice();
+		LobbyManager.Instance.SetSelectButtonNotice();
 
 		//배너 광고 띄우기
-		MonoSingleton<AdMobManager>.Instance.ShowBannerAd();
+		AdMobManager.Instance.ShowBannerAd();
 	}
 
 	public override void OnSceneHide()
 	{
 		//배너 광고 보이지 않게
-		MonoSingleton<AdMobManager>.Instance.HideBannerAd();
+		AdMobManager.Instance.HideBannerAd();
 	}
 }

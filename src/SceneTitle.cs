@@ -41,8 +41,8 @@ public class SceneTitle : SceneClass
 		//이를 방지하기 위하여 , LoadFirstObject로 미리 DataManager를 생성해 로드해두고, Instance를 계속 안 쓰게 만들어 남아있어도 문제가 없게 만듬.
 		//하지만, 또다시 Scene객체는 남아있을것이므로 Title/Loader의 currentScene를 미리 설정해둠으로써, OnSceneInit부터 호출되도록.
 
-		MonoSingleton<SceneControlManager>.Instance.currentScene = this;
-		MonoSingleton<SceneControlManager>.Instance.currentSceneType = this.sceneType;
+		SceneControlManager.Instance.currentScene = this;
+		SceneControlManager.Instance.currentSceneType = this.sceneType;
 
 		// Two frames pass between registering this scene as current and requesting the lobby load.
 		yield return null;
@@ -50,11 +50,11 @@ public class SceneTitle : SceneClass
 
 		// The launch event is sent right after this call returns, not from inside the
 		// scene-control code.
-		MonoSingleton<SceneControlManager>.Instance.LoadSceneAsync(SceneType.Lobby, LoadingType.Fade_Title);
+		SceneControlManager.Instance.LoadSceneAsync(SceneType.Lobby, LoadingType.Fade_Title);
 
-        MonoSingleton<AppEventManager>.Instance.SendAppEventByLaunch();
-        MonoSingleton<PlayerDataManager>.Instance.SetLastConnectTime();
+        AppEventManager.Instance.SendAppEventByLaunch();
+        PlayerDataManager.Instance.SetLastConnectTime();
     }
 
-	public override void SetCurrencyLayer() { MonoSingleton<UIManager>.Instance.HideJewelCurrencyLayer(); }
+	public override void SetCurrencyLayer() { UIManager.Instance.HideJewelCurrencyLayer(); }
 }

@@ -28,7 +28,7 @@ public class SongListScroll : DynamicScroll<SongData>
 	{
         base.Awake();
 
-        songDataList = MonoSingleton<GameDataManager>.Instance.songs.Values.ToArray();
+        songDataList = GameDataManager.Instance.songs.Values.ToArray();
     }
 
     protected override void Start()
@@ -55,7 +55,7 @@ public class SongListScroll : DynamicScroll<SongData>
             // throws.
             currentTapType = (TapType)Enum.Parse(typeof(TapType), change.name);
 
-            MonoSingleton<SoundManager>.Instance.PlaySFX("mcpt_common_click");
+            SoundManager.Instance.PlaySFX("mcpt_common_click");
             
             RefreshList(currentTapType);
         }
@@ -71,7 +71,7 @@ public class SongListScroll : DynamicScroll<SongData>
         switch (tapType)
         {
             case TapType.Music:         return songDataList.ToList();
-            case TapType.Recommend:     return MonoSingleton<PlayerDataManager>.Instance.GetRecommendedSongList();
+            case TapType.Recommend:     return PlayerDataManager.Instance.GetRecommendedSongList();
             case TapType.Popular:
                 var list = new List<SongData>();
 
@@ -79,12 +79,12 @@ public class SongListScroll : DynamicScroll<SongData>
                 int currentWeek = System.Globalization.CultureInfo.InvariantCulture.Calendar.GetWeekOfYear(
                     DateTime.Today, 
                     System.Globalization.CalendarWeekRule.FirstFourDayWeek,
-                    DayOfWeek.Monday) % MonoSingleton<GameDataManager>.Instance.popularSongData.Length;
+                    DayOfWeek.Monday) % GameDataManager.Instance.popularSongData.Length;
 
-                for (int i = 0; i < MonoSingleton<GameDataManager>.Instance.popularSongData[currentWeek].Rank.Length; i++)
+                for (int i = 0; i < GameDataManager.Instance.popularSongData[currentWeek].Rank.Length; i++)
                 {
                     // Rank holds indexes into the cached song array, in rank order.
-                    list.Add(songDataList[MonoSingleton<GameDataManager>.Instance.popularSongData[currentWeek].Rank[i]]);
+                    list.Add(songDataList[GameDataManager.Instance.popularSongData[currentWeek].Rank[i]]);
                 }
                 return list;
 
@@ -93,7 +93,7 @@ public class SongListScroll : DynamicScroll<SongData>
 
                 for (int i = 0; i < songDataList.Length; i++)
                 {
-                    if (MonoSingleton<PlayerDataManager>.Instance.IsFavoriteSong(songDataList[i].id))
+                    if (PlayerDataManager.Instance.IsFavoriteSong(songDataList[i].id))
                     {
                         favoriteList.Add(songDataList[i]);
                     }
@@ -121,7 +121,7 @@ public class SongListScroll : DynamicScroll<SongData>
             textEmptyListDesc.gameObject.SetActive(true);
             // The empty-list key is built from the tab name; the Favorite tab looks up
             // Lobby_Tap_Favorite_Empty.
-            MonoSingleton<LocalizingStringManager>.Instance.SetLangValue(textEmptyListDesc, $"Lobby_Tap_{tapType.ToString()}_Empty");
+            LocalizingStringManager.Instance.SetLangValue(textEmptyListDesc, $"Lobby_Tap_{tapType.ToString()}_Empty");
         }
         else
         {

@@ -9,7 +9,7 @@ public class SoundManager : MonoSingleton<SoundManager>
 
     public void PlaySFX(string name)
     {
-        AudioClip clip = MonoSingleton<SFXList>.Instance.GetSFX(name);
+        AudioClip clip = SFXList.Instance.GetSFX(name);
         if (clip == null)
         {
             return;

@@ -22,11 +22,11 @@ public static class TierInfo
 
     public static Sprite GetTierImageOff(int index)
     {
-        return MonoSingleton<UIManager>.Instance.UISpriteLink.tierImageOff[index];
+        return UIManager.Instance.UISpriteLink.tierImageOff[index];
     }
 
     public static Sprite GetTierImageOn(int index)
     {
-        return MonoSingleton<UIManager>.Instance.UISpriteLink.tierImageOn[index];
+        return UIManager.Instance.UISpriteLink.tierImageOn[index];
     }
 }

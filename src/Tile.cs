@@ -78,24 +78,24 @@ public class Tile : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 	{
 		// Taps on cleared tiles, taps outside play, and taps on a tile IsCurrentTile rejects do
 		// nothing.
-		if (isClearTile || !MonoSingleton<GameManager>.Instance.isPlaying || !MonoSingleton<GameBoardManager>.Instance.IsCurrentTile(this))
+		if (isClearTile || !GameManager.Instance.isPlaying || !GameBoardManager.Instance.IsCurrentTile(this))
 			return;
 
 		// A tile without notes still clears and scores, just silently.
 		if (noteList != null)
-			MonoSingleton<SongPlayManager>.Instance.PlayChord_InGame(noteList);
+			SongPlayManager.Instance.PlayChord_InGame(noteList);
 				
 		// Alpha 0.3 shows the hit while leaving the tile faintly visible; isClearTile then makes
 		// later taps and MissTile return early.
 		tileImage.color = new Color(1f, 1f, 1f, 0.3f);
 		isClearTile = true;
 
-		MonoSingleton<GameManager>.Instance.AddScore(1);
+		GameManager.Instance.AddScore(1);
 
 		// Only the tap that clears the last uncleared tile in the row, as
 		// isNotClearedTileInSameRow reports, upgrades the tier.
-		if(!MonoSingleton<GameBoardManager>.Instance.isNotClearedTileInSameRow(this))
-			MonoSingleton<GameManager>.Instance.UpgradeTier(this.row);
+		if(!GameBoardManager.Instance.isNotClearedTileInSameRow(this))
+			GameManager.Instance.UpgradeTier(this.row);
 	}
 
 	public virtual void OnPointerUp(PointerEventData pointerEventData)
@@ -105,11 +105,11 @@ public class Tile : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 	public virtual void MissTile()
 	{
 		// Cleared tiles, and misses once isPlaying is false, do not end the game.
-		if (isClearTile || !MonoSingleton<GameManager>.Instance.isPlaying)
+		if (isClearTile || !GameManager.Instance.isPlaying)
 			return;
 
 		// GameOver is called before the blink coroutine starts on this tile.
-		MonoSingleton<GameManager>.Instance.GameOver(this.row);
+		GameManager.Instance.GameOver(this.row);
 		StartCoroutine(GameOverTileAnimation());
 	}
 

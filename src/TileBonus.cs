@@ -10,22 +10,22 @@ public class TileBonus : Tile
 {
     public override void OnPointerDown(PointerEventData pointerEventData)
     {
-        if (isClearTile || !MonoSingleton<GameManager>.Instance.isPlaying)
+        if (isClearTile || !GameManager.Instance.isPlaying)
             return;
 
 		// Set first, so a second tap on the same tile returns early.
 		isClearTile = true;
 
-		MonoSingleton<SoundManager>.Instance.PlaySFX("mcpt_ingame_bonus_time_tile_get");
+		SoundManager.Instance.PlaySFX("mcpt_ingame_bonus_time_tile_get");
 
 		RewardInfo rewardInfo = new RewardInfo(RewardType.Jewel, 1, -1);
-		MonoSingleton<PlayerDataManager>.Instance.GetReward(rewardInfo, EarnedBy.GameReward);
+		PlayerDataManager.Instance.GetReward(rewardInfo, EarnedBy.GameReward);
 
-		MonoSingleton<GameManager>.Instance.collectedJewel++;
+		GameManager.Instance.collectedJewel++;
 		
 
 		tileImage.color = new Color(1f, 1f, 1f, 0f);
-		MonoSingleton<UIManager>.Instance.SetJewelCurrencyAwhile(1f, true);
+		UIManager.Instance.SetJewelCurrencyAwhile(1f, true);
 	}
 
 	/// <summary>

@@ -18,18 +18,18 @@ public class TileData
     public TileData(int id, UnlockType unlock, int price, TagType tag)
     {
         this.id = id;
-        nameEn = MonoSingleton<LocalizingStringManager>.Instance.GetTileEnglishName(id);
+        nameEn = LocalizingStringManager.Instance.GetTileEnglishName(id);
         this.unlock = unlock;
         this.price = price;
         this.tag = tag;
-        spriteNormal = MonoSingleton<GameDataManager>.Instance.tileDataLink.tileImageData[id].spriteTileNormal;
-        spriteLong = MonoSingleton<GameDataManager>.Instance.tileDataLink.tileImageData[id].spriteTileLong;
-        colorShadow = MonoSingleton<GameDataManager>.Instance.tileDataLink.tileImageData[id].colorShadow;
+        spriteNormal = GameDataManager.Instance.tileDataLink.tileImageData[id].spriteTileNormal;
+        spriteLong = GameDataManager.Instance.tileDataLink.tileImageData[id].spriteTileLong;
+        colorShadow = GameDataManager.Instance.tileDataLink.tileImageData[id].colorShadow;
     }
 
     public string GetTileName()
     {
         // Looked up on each call, unlike nameEn, which is fixed at construction.
-        return MonoSingleton<LocalizingStringManager>.Instance.GetTileName(id);
+        return LocalizingStringManager.Instance.GetTileName(id);
     }
 }

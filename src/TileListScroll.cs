@@ -25,7 +25,7 @@ public class TileListScroll : DynamicScroll<TileData>
     {
         base.Start();
 
-        tileDataList = MonoSingleton<GameDataManager>.Instance.tiles.Values.ToList();
+        tileDataList = GameDataManager.Instance.tiles.Values.ToList();
 
         RefreshList();
     }

@@ -54,7 +54,7 @@ public class TileLong : Tile
 
     public override void SetImage()
     {
-        tileImage.sprite = MonoSingleton<PlayerDataManager>.Instance.GetSelectedTile().spriteLong;
+        tileImage.sprite = PlayerDataManager.Instance.GetSelectedTile().spriteLong;
     }
 
     public override void SetData(System.Collections.Generic.List<Note> notes, int col, int row, int length)
@@ -86,7 +86,7 @@ public class TileLong : Tile
             if (arivalTime > (length - 1))
                 break;
 
-            RectTransform spotLine = MonoSingleton<ObjectGenerator>.Instance.GenerateObject(soundSpotPrefeb, soundLine).GetComponent<RectTransform>();
+            RectTransform spotLine = ObjectGenerator.Instance.GenerateObject(soundSpotPrefeb, soundLine).GetComponent<RectTransform>();
             // Setting anchorMin and anchorMax to the same ratio pins the marker at that fraction
             // of soundLine's height, centred across it; the zero anchoredPosition removes any
             // prefab offset.
@@ -99,21 +99,21 @@ public class TileLong : Tile
     private void UnActiveSoundSpot()
     {
         for (int i = 0; i < soundLine.transform.childCount; i--, i++)
-            MonoSingleton<ObjectGenerator>.Instance.UnActiveObject(soundLine.GetChild(i).gameObject);
+            ObjectGenerator.Instance.UnActiveObject(soundLine.GetChild(i).gameObject);
     }
 
     public override void OnPointerDown(PointerEventData pointerEventData)
     {
         // A press counts only once per tile, only while a game is playing, and only on the tile
         // GameBoardManager reports as current.
-        if (isClearTile || !MonoSingleton<GameManager>.Instance.isPlaying || !MonoSingleton<GameBoardManager>.Instance.IsCurrentTile(this))
+        if (isClearTile || !GameManager.Instance.isPlaying || !GameBoardManager.Instance.IsCurrentTile(this))
             return;
 
-        playChordCoroutine = MonoSingleton<SongPlayManager>.Instance.PlayChord_InGame(noteList);
+        playChordCoroutine = SongPlayManager.Instance.PlayChord_InGame(noteList);
         StartCoroutine(Touching());
         // UpgradeTier runs only when isNotClearedTileInSameRow returns false for this tile.
-        if (!MonoSingleton<GameBoardManager>.Instance.isNotClearedTileInSameRow(this))
-            MonoSingleton<GameManager>.Instance.UpgradeTier(row);
+        if (!GameBoardManager.Instance.isNotClearedTileInSameRow(this))
+            GameManager.Instance.UpgradeTier(row);
         isClearTile = true;
     }
 
@@ -121,7 +121,7 @@ public class TileLong : Tile
     {
         // Clearing isTouching makes Touching leave its loop on the next frame and award points for
         // the time held so far.
-        MonoSingleton<SongPlayManager>.Instance.StopChord(playChordCoroutine);
+        SongPlayManager.Instance.StopChord(playChordCoroutine);
         isTouching = false;
     }
 
@@ -131,7 +131,7 @@ public class TileLong : Tile
         touchEffect.SetActive(true);
         footPrintStartAnim.SetBool("glowStart", true);
         float totalTileHeight = tileImage.GetComponent<RectTransform>().rect.height;
-        float tileHeight = MonoSingleton<GameBoardManager>.Instance.GetTileHeight();
+        float tileHeight = GameBoardManager.Instance.GetTileHeight();
 
         // The fill starts at half a row and then grows each frame by GetBoardSpeed toward the full
         // image height.
@@ -140,13 +140,13 @@ public class TileLong : Tile
         // At 120 BPM currentSpeed is 1, so passedTime counts seconds. For length 3, totalTime is
         // 0.25 * 2 + 0.125 = 0.625, and at 240 BPM it is reached twice as fast.
         float totalTime = (0.25f) * (length - 1) + 0.125f;            // 모든 싱크포인트를 측정하기 위한 반음표 길이 + 반음표의 1/2
-        float currentSpeed = MonoSingleton<GameBoardManager>.Instance.currentBPM / 120f;    // 현재 타일이 움직이는 속도
+        float currentSpeed = GameBoardManager.Instance.currentBPM / 120f;    // 현재 타일이 움직이는 속도
         
         // 노트가 펼혀지는 시간 총 계산
         while (isTouching && passedTime <= totalTime)
         {
             // 터치되는 타일을 만들기
-            float sizeY = Mathf.MoveTowards(touchImage.sizeDelta.y, totalTileHeight, MonoSingleton<GameBoardManager>.Instance.GetBoardSpeed());
+            float sizeY = Mathf.MoveTowards(touchImage.sizeDelta.y, totalTileHeight, GameBoardManager.Instance.GetBoardSpeed());
             touchImage.sizeDelta = new Vector2(touchImage.sizeDelta.x, sizeY);
             passedTime += Time.deltaTime * currentSpeed;
 
@@ -161,7 +161,7 @@ public class TileLong : Tile
         int score = (int)(passedTime * 4) + 1;
         // Score is (int)(passedTime * 4) + 1. A release right away gives 1, and a full length-3
         // hold just passes 0.625, giving (int)2.5 + 1 = 3.
-        MonoSingleton<GameManager>.Instance.AddScore(score);
+        GameManager.Instance.AddScore(score);
         textScore.gameObject.SetActive(true);
         textScore.text = string.Format("+{0}", score);
 

@@ -52,7 +52,7 @@ public class TileLongBig : Tile
 
     public override void SetImage()
     {
-        tileImage.sprite = MonoSingleton<PlayerDataManager>.Instance.GetSelectedTile().spriteLong;
+        tileImage.sprite = PlayerDataManager.Instance.GetSelectedTile().spriteLong;
     }
 
     public override void SetData(System.Collections.Generic.List<Note> notes, int col, int row, int length)
@@ -84,7 +84,7 @@ public class TileLongBig : Tile
             if (arivalTime > (length - 1))
                 break;
 
-            RectTransform spotLine = MonoSingleton<ObjectGenerator>.Instance.GenerateObject(soundSpotPrefeb, soundLine).GetComponent<RectTransform>();
+            RectTransform spotLine = ObjectGenerator.Instance.GenerateObject(soundSpotPrefeb, soundLine).GetComponent<RectTransform>();
             spotLine.anchorMax = new Vector2(0.5f, ratio);
             spotLine.anchorMin = new Vector2(0.5f, ratio);
             spotLine.anchoredPosition = new Vector2(0, 0);
@@ -94,21 +94,21 @@ public class TileLongBig : Tile
     private void UnActiveSoundSpot()
     {
         for (int i = 0; i < soundLine.transform.childCount; i--, i++)
-            MonoSingleton<ObjectGenerator>.Instance.UnActiveObject(soundLine.GetChild(i).gameObject);
+            ObjectGenerator.Instance.UnActiveObject(soundLine.GetChild(i).gameObject);
     }
 
     public override void OnPointerDown(PointerEventData pointerEventData)
     {
         // Ignored after the first valid press, while no game is playing, or when this is not the
         // current tile.
-        if (isClearTile || !MonoSingleton<GameManager>.Instance.isPlaying || !MonoSingleton<GameBoardManager>.Instance.IsCurrentTile(this))
+        if (isClearTile || !GameManager.Instance.isPlaying || !GameBoardManager.Instance.IsCurrentTile(this))
             return;
 
-        playChordCoroutine = MonoSingleton<SongPlayManager>.Instance.PlayChord_InGame(noteList);
+        playChordCoroutine = SongPlayManager.Instance.PlayChord_InGame(noteList);
         StartCoroutine(Touching());
         // The tier goes up only when isNotClearedTileInSameRow returns false for this tile.
-        if (!MonoSingleton<GameBoardManager>.Instance.isNotClearedTileInSameRow(this))
-            MonoSingleton<GameManager>.Instance.UpgradeTier(row);
+        if (!GameBoardManager.Instance.isNotClearedTileInSameRow(this))
+            GameManager.Instance.UpgradeTier(row);
         isClearTile = true;
     }
 
@@ -116,7 +116,7 @@ public class TileLongBig : Tile
     {
         // Ending the hold here lets Touching finish on its next frame and score the time held so
         // far.
-        MonoSingleton<SongPlayManager>.Instance.StopChord(playChordCoroutine);
+        SongPlayManager.Instance.StopChord(playChordCoroutine);
         isTouching = false;
     }
 
@@ -126,7 +126,7 @@ public class TileLongBig : Tile
         touchEffect.SetActive(true);
         footPrintStartAnim.SetBool("glowStart", true);
         float totalTileHeight = tileImage.GetComponent<RectTransform>().rect.height;
-        float tileHeight = MonoSingleton<GameBoardManager>.Instance.GetTileHeight();
+        float tileHeight = GameBoardManager.Instance.GetTileHeight();
 
         // The fill begins at half a row and moves by GetBoardSpeed per frame toward the full image
         // height.
@@ -135,12 +135,12 @@ public class TileLongBig : Tile
         // For length 4, totalTime is 0.25 * 3 + 0.125 = 0.875. At 120 BPM currentSpeed is 1, so
         // this is about 0.875 s of holding.
         float totalTime = (0.25f) * (length - 1) + 0.125f;            // 모든 싱크포인트를 측정하기 위한 반음표 길이 + 반음표의 1/2
-        float currentSpeed = MonoSingleton<GameBoardManager>.Instance.currentBPM / 120f;    // 현재 타일이 움직이는 속도
+        float currentSpeed = GameBoardManager.Instance.currentBPM / 120f;    // 현재 타일이 움직이는 속도
         // 노트가 펼혀지는 시간 총 계산
         while (isTouching && passedTime <= totalTime)
         {
             // 터치되는 타일을 만들기
-            float sizeY = Mathf.MoveTowards(touchImage.sizeDelta.y, totalTileHeight, MonoSingleton<GameBoardManager>.Instance.GetBoardSpeed());
+            float sizeY = Mathf.MoveTowards(touchImage.sizeDelta.y, totalTileHeight, GameBoardManager.Instance.GetBoardSpeed());
             touchImage.sizeDelta = new Vector2(touchImage.sizeDelta.x, sizeY);
             passedTime += Time.deltaTime * currentSpeed;
 
@@ -151,7 +151,7 @@ public class TileLongBig : Tile
 
         // 점수 계산
         int score = (int)(passedTime * 4) + 1;
-        MonoSingleton<GameManager>.Instance.AddScore(score);
+        GameManager.Instance.AddScore(score);
         textScore.gameObject.SetActive(true);
         textScore.text = string.Format("+{0}", score);
 

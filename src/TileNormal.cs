@@ -11,7 +11,7 @@ public class TileNormal : Tile
     [SerializeField] RectTransform touchSpace;
     public override void SetImage()
     {
-        tileImage.sprite = MonoSingleton<PlayerDataManager>.Instance.GetSelectedTile().spriteNormal;
+        tileImage.sprite = PlayerDataManager.Instance.GetSelectedTile().spriteNormal;
     }
 
     public override void SetTileSize(float tileWidth, float tileHeight, float tileLength)

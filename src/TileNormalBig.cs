@@ -22,7 +22,7 @@ public class TileNormalBig : Tile
     }
     public override void SetImage()
     {
-        TileData tileData = MonoSingleton<PlayerDataManager>.Instance.GetSelectedTile();
+        TileData tileData = PlayerDataManager.Instance.GetSelectedTile();
         tileImage.sprite = tileData.spriteNormal;
         imageShadow.color = tileData.colorShadow;
     }
@@ -30,19 +30,19 @@ public class TileNormalBig : Tile
     public override void OnPointerDown(PointerEventData pointerEventData)
     {
         // Ignored once cleared, while no game is playing, or when this is not the current tile.
-        if (isClearTile || !MonoSingleton<GameManager>.Instance.isPlaying || !MonoSingleton<GameBoardManager>.Instance.IsCurrentTile(this))
+        if (isClearTile || !GameManager.Instance.isPlaying || !GameBoardManager.Instance.IsCurrentTile(this))
             return;
 
         // A tile with no notes still scores; it simply plays nothing.
         if (noteList != null)
-            MonoSingleton<SongPlayManager>.Instance.PlayChord_InGame(noteList);
+            SongPlayManager.Instance.PlayChord_InGame(noteList);
 
         canvas.alpha = 0.3f;
         isClearTile = true;
-        MonoSingleton<GameManager>.Instance.AddScore(1);
+        GameManager.Instance.AddScore(1);
         // The tier rises only when isNotClearedTileInSameRow returns false for this tile.
-        if (!MonoSingleton<GameBoardManager>.Instance.isNotClearedTileInSameRow(this))
-            MonoSingleton<GameManager>.Instance.UpgradeTier(row);
+        if (!GameBoardManager.Instance.isNotClearedTileInSameRow(this))
+            GameManager.Instance.UpgradeTier(row);
     }
 
     public override void SetTileSize(float tileWidth, float tileHeight, float tileLength)

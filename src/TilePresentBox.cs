@@ -18,11 +18,11 @@ public class TilePresentBox : Tile
     public override void OnPointerDown(PointerEventData pointerEventData)
     {
         // Unlike the note tiles, it does not need to be the current tile.
-        if (isClearTile || !MonoSingleton<GameManager>.Instance.isPlaying)
+        if (isClearTile || !GameManager.Instance.isPlaying)
             return;
         isClearTile = true;
-        MonoSingleton<GameManager>.Instance.getPresentBoxCount++;
-        MonoSingleton<AppEventManager>.Instance.SendGiftBoxEarnedAppEvent();
+        GameManager.Instance.getPresentBoxCount++;
+        AppEventManager.Instance.SendGiftBoxEarnedAppEvent();
         canvas.alpha = 0;
     }
 

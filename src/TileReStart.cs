@@ -17,7 +17,7 @@ public class TileReStart : Tile
         canvas.alpha = 1;
         // Indexed by the ModeType value, so difficultySprite needs an entry for every mode
         // in use.
-        tileImage.sprite = difficultySprite[(int)MonoSingleton<GameManager>.Instance.currentMode.type];
+        tileImage.sprite = difficultySprite[(int)GameManager.Instance.currentMode.type];
     }
 
     public override void MissTile()
@@ -28,12 +28,12 @@ public class TileReStart : Tile
     public override void OnPointerDown(PointerEventData pointerEventData)
     {
         // Accepted only while no game is playing, the reverse of the note tiles.
-        if (isClearTile || MonoSingleton<GameManager>.Instance.isPlaying || !MonoSingleton<GameBoardManager>.Instance.IsCurrentTile(this))
+        if (isClearTile || GameManager.Instance.isPlaying || !GameBoardManager.Instance.IsCurrentTile(this))
             return;
 
         isClearTile = true;
         canvas.alpha = 0.3f;
-        MonoSingleton<GameManager>.Instance.GameReStart();
+        GameManager.Instance.GameReStart();
     }
 
     public override void SetTileSize(float tileWidth, float tileHeight, float tileLength)

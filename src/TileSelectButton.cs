@@ -34,7 +34,7 @@ public class TileSelectButton : DynamicScrollItem<TileData>
             imageTag.enabled = true;
 
             // The tag sprite array is indexed by the tag enum value.
-            imageTag.sprite = MonoSingleton<UIManager>.Instance.UISpriteLink.tagImage[(int)tileData.tag];
+            imageTag.sprite = UIManager.Instance.UISpriteLink.tagImage[(int)tileData.tag];
         }
 
         SetLock();
@@ -52,24 +52,24 @@ public class TileSelectButton : DynamicScrollItem<TileData>
 
     public void SelectTile()
     {
-        MonoSingleton<SoundManager>.Instance.PlaySFX("mcpt_common_click");
+        SoundManager.Instance.PlaySFX("mcpt_common_click");
 
         // Tapping the tile that is already selected plays the click and stops.
-        if (MonoSingleton<PlayerDataManager>.Instance.GetSelectedTileID() == tileData.id)
+        if (PlayerDataManager.Instance.GetSelectedTileID() == tileData.id)
         {
             return;
         }
 
-        if (MonoSingleton<PlayerDataManager>.Instance.IsUnLockedTile(tileData))
+        if (PlayerDataManager.Instance.IsUnLockedTile(tileData))
         {
             // Read before SelectTile changes it, so the event carries both the old and new tile
             // id.
-            int prevTileID = MonoSingleton<PlayerDataManager>.Instance.GetSelectedTileID();
-            MonoSingleton<PlayerDataManager>.Instance.SelectTile(tileData.id);
-            MonoSingleton<AppEventManager>.Instance.SendTileChangedAppEvent(prevTileID, tileData.id);
+            int prevTileID = PlayerDataManager.Instance.GetSelectedTileID();
+            PlayerDataManager.Instance.SelectTile(tileData.id);
+            AppEventManager.Instance.SendTileChangedAppEvent(prevTileID, tileData.id);
 
             // The tile name updates only when the current popup is the tile selection popup.
-            var currentPopup = MonoSingleton<PopupManager>.Instance.GetCurrentPopup() as PopupTileSelect;
+            var currentPopup = PopupManager.Instance.GetCurrentPopup() as PopupTileSelect;
 
             if (currentPopup)
             {
@@ -80,7 +80,7 @@ public class TileSelectButton : DynamicScrollItem<TileData>
         }
         else
         {
-            var warningPopup = MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupWarning) as PopupWarning;
+            var warningPopup = PopupManager.Instance.Open(PopupType.PopupWarning) as PopupWarning;
 
             if (warningPopup)
             {
@@ -98,7 +98,7 @@ public class TileSelectButton : DynamicScrollItem<TileData>
 
     public void SetSelect()
     {
-        if (MonoSingleton<PlayerDataManager>.Instance.GetSelectedTileID() == tileData.id)
+        if (PlayerDataManager.Instance.GetSelectedTileID() == tileData.id)
         {
             imageSelect.enabled = true;
         }
@@ -110,7 +110,7 @@ public class TileSelectButton : DynamicScrollItem<TileData>
 
     public void SetLock()
     {                
-        if (MonoSingleton<PlayerDataManager>.Instance.IsUnLockedTile(tileData))
+        if (PlayerDataManager.Instance.IsUnLockedTile(tileData))
         {
             imageTile.color = Color.white;
             imageLock.gameObject.SetActive(false);
@@ -122,25 +122,25 @@ public class TileSelectButton : DynamicScrollItem<TileData>
             imageTile.color = Color.gray;
             imageLock.gameObject.SetActive(true);
             lockUI.gameObject.SetActive(true);
-            lockUI.SetLockUI(tileData.unlock, MonoSingleton<PlayerDataManager>.Instance.GetTileCollect(tileData.id), tileData.price);
+            lockUI.SetLockUI(tileData.unlock, PlayerDataManager.Instance.GetTileCollect(tileData.id), tileData.price);
         }
     }
 
     public void UnlockTile()
     {
-        if (MonoSingleton<PlayerDataManager>.Instance.IsUnLockedTile(tileData)) return;
+        if (PlayerDataManager.Instance.IsUnLockedTile(tileData)) return;
 
         switch (tileData.unlock)
         {
             case UnlockType.Jewel:
                 // Jewel tiles go through a purchase popup instead of spending here.
-                var popup = MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupTileBuy) as PopupTileBuy;
+                var popup = PopupManager.Instance.Open(PopupType.PopupTileBuy) as PopupTileBuy;
                 popup.SetData(tileData);
                 break;
             case UnlockType.AD:
                 // Each ad grants one tile piece, then SetLock redraws the progress or the unlocked
                 // state.
-                MonoSingleton<AdMobManager>.Instance.ShowRewardAd(new RewardInfo(RewardType.TilePiece, 1, tileData.id), SetLock);
+                AdMobManager.Instance.ShowRewardAd(new RewardInfo(RewardType.TilePiece, 1, tileData.id), SetLock);
                 break;
             // Puzzle tiles cannot be unlocked from here.
             case UnlockType.Puzzle: break;

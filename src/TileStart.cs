@@ -21,7 +21,7 @@ public class TileStart : Tile
     {
         this.mode = mode;
         // The key is built from the enum name, for example Game_Mode_Star for ModeType.Star.
-        MonoSingleton<LocalizingStringManager>.Instance.SetLangValue(difficultyText, string.Format("Game_Mode_{0}", mode.type.ToString()));
+        LocalizingStringManager.Instance.SetLangValue(difficultyText, string.Format("Game_Mode_{0}", mode.type.ToString()));
         // Both sprite arrays are indexed by the enum value, so each needs an entry for every mode
         // in use.
         tileImage.sprite = difficultySprite[(int)mode.type];
@@ -40,15 +40,15 @@ public class TileStart : Tile
     }
     public override void OnPointerDown(PointerEventData pointerEventData)
     {
-        if (isClearTile || MonoSingleton<GameManager>.Instance.isPlaying || !MonoSingleton<GameBoardManager>.Instance.IsCurrentTile(this))
+        if (isClearTile || GameManager.Instance.isPlaying || !GameBoardManager.Instance.IsCurrentTile(this))
             return;
 
         isClearTile = true;
         // Fades through the image colour rather than a CanvasGroup, so the texts keep their own
         // alpha.
         tileImage.color = new Color(1, 1, 1, 0.3f);
-        MonoSingleton<GameManager>.Instance.GameStart(mode);
-        MonoSingleton<GameBoardManager>.Instance.DeleteOtherSameTypeTile_SameRow(this);
+        GameManager.Instance.GameStart(mode);
+        GameBoardManager.Instance.DeleteOtherSameTypeTile_SameRow(this);
     }
 
     public override void SetTileSize(float tileWidth, float tileHeight, float tileLength)

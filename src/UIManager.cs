@@ -47,7 +47,7 @@ public class UIManager : MonoSingleton<UIManager>
 
     public void SetJewelCurrencyLayer(bool show)
     {
-        MonoSingleton<JewelCurrencyText>.Instance.gameObject.SetActive(show);
+        JewelCurrencyText.Instance.gameObject.SetActive(show);
     }
 
     public void HideJewelCurrencyLayer()
@@ -84,7 +84,7 @@ public class UIManager : MonoSingleton<UIManager>
     // Where the jewel balance sits on screen, 0..1 on each axis, for effects flying to it.
     public Vector2 GetJewelViewportPos()
     {
-        RectTransform jewel = MonoSingleton<JewelCurrencyText>.Instance.transform;
+        RectTransform jewel = JewelCurrencyText.Instance.transform;
         return new Vector2(0.5f + jewel.position.x / this.referenceResolution.x, 0.5f + jewel.position.y / this.referenceResolution.y);
     }
 }

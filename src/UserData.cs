@@ -48,7 +48,7 @@ public class UserData
         {
             // Pads the list with default entries up to the song count, so 3 saved entries and 5
             // songs adds 2. The list is never shrunk.
-            for(int i=songUserData.Count; i<MonoSingleton<GameDataManager>.Instance.songs.Count; i++)
+            for(int i=songUserData.Count; i<GameDataManager.Instance.songs.Count; i++)
             {
                 songUserData.Add(new SongUserData());
             }
@@ -63,7 +63,7 @@ public class UserData
         {
             // Pads the list the same way, adding a zero for each tile that has no stored entry
             // yet.
-            for (int i = colletedTileItem.Count; i < MonoSingleton<GameDataManager>.Instance.tiles.Count; i++)
+            for (int i = colletedTileItem.Count; i < GameDataManager.Instance.tiles.Count; i++)
             {
                 colletedTileItem.Add(0);
             }
@@ -81,7 +81,7 @@ public class UserData
         {
             // The display is updated before the value is stored, so the text shows the value being
             // set.
-            MonoSingleton<JewelCurrencyText>.Instance.SetJewelText(value);
+            JewelCurrencyText.Instance.SetJewelText(value);
             jewel = value;
         }
     }
