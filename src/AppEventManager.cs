@@ -534,7 +534,7 @@ public class AppEventManager : MonoSingleton<AppEventManager>
 
     /// <summary>
     /// Tier 0 gives Failed and tiers up to 6 give a star count, so 3 gives 3 Star; a negative tier
-    /// also passes the &lt;= 6 test and is formatted the same way, and tiers above 6 give ETC.
+    /// also passes the max-tier test and is formatted the same way, and tiers above 6 give ETC.
     /// </summary>
     string GetEndState(int tier)
     {
@@ -542,7 +542,7 @@ public class AppEventManager : MonoSingleton<AppEventManager>
         {
             return "Failed";
         }
-        else if (tier <= 6)
+        else if (tier <= TierInfo.GetMaxTier())
         {
             return string.Format("{0} Star", tier);
         }

@@ -435,7 +435,7 @@ public class PlayerDataManager : MonoSingleton<PlayerDataManager>
             return false;
         // Cleared here means a best tier of 3 or higher, separate from the isClear flag that
         // SetSongClear sets and GetClearSongCount counts.
-        if (userData.SongUserData[id].bestTier >= 3)
+        if (userData.SongUserData[id].bestTier >= TierInfo.oneStepTierSize)
             return true;
 
         return false;

@@ -73,9 +73,9 @@ public class PopupGameResult : Popup
 
         // Tiers 4 to 6 play the pink star sounds 01 to 03, so tier 5 plays pink_star_02. Tiers 1
         // to 3, and any tier above 6, use the plain star sound numbered by the tier itself.
-        if(GameManager.Instance.currentTier > 3 && GameManager.Instance.currentTier <= 6)
+        if(GameManager.Instance.currentTier > TierInfo.oneStepTierSize && GameManager.Instance.currentTier <= TierInfo.GetMaxTier())
         {
-            SoundManager.Instance.PlaySFX("mcpt_result_popup_pink_star_0" + (GameManager.Instance.currentTier - 3));
+            SoundManager.Instance.PlaySFX("mcpt_result_popup_pink_star_0" + (GameManager.Instance.currentTier - TierInfo.oneStepTierSize));
         }
         else if(GameManager.Instance.currentTier > 0)
         {

@@ -21,8 +21,8 @@ public class PopupGoToReview : Popup
 
         // Because && binds before ||, this reads as Star mode below tier 3, or Crown mode below
         // tier 6.
-        if(GameManager.Instance.currentMode.type == ModeType.Star && GameManager.Instance.currentTier < 3
-        || GameManager.Instance.currentMode.type == ModeType.Crown && GameManager.Instance.currentTier < 6)
+        if(GameManager.Instance.currentMode.type == ModeType.Star && GameManager.Instance.currentTier < TierInfo.oneStepTierSize
+        || GameManager.Instance.currentMode.type == ModeType.Crown && GameManager.Instance.currentTier < TierInfo.GetMaxTier())
         {
             OnPopupClose();
         }
