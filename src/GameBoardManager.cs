@@ -488,14 +488,14 @@ public class GameBoardManager : MonoSingleton<GameBoardManager>
     {
         // Two rows before the front tile. With an empty list, GetCurrentRow returns -1, which
         // gives row -3.
-        int feverRow = GetCurrentRow() - 2;
+        int reStartRow = GetCurrentRow() - 2;
         int col = Random.Range(0, totalLine);
         TileReStart tile = ObjectGenerator.Instance.GenerateObject(tileReStartPrefab, board.transform).GetComponent<TileReStart>();
-        tile.SetData(null, col , feverRow , 1);
+        tile.SetData(null, col , reStartRow , 1);
         // Inserted at index 0 so it becomes the front tile for DeleteOutChord and the in-order
         // scans.
         createdTile.Insert(0, tile);
-        SetTileTransform(tile, 1, col, feverRow);
+        SetTileTransform(tile, 1, col, reStartRow);
         tile.transform.SetAsFirstSibling();
     }
     private void GenerateStartTile(Song song) //Song의 차선 수에 맞는 시작 블록을 생성시킨다.
@@ -633,7 +633,7 @@ public class GameBoardManager : MonoSingleton<GameBoardManager>
         // none, nothing is judged.
         for (int i = 0; i < Input.touchCount; i++)
         {
-            if (GetTouchTIle(Input.GetTouch(i).position / canvasScale) == null)
+            if (GetTouchTile(Input.GetTouch(i).position / canvasScale) == null)
             {
                 //화면 터치 좌표 변환 계산
                 touchPos = Input.GetTouch(i).position / canvasScale;
@@ -667,7 +667,7 @@ public class GameBoardManager : MonoSingleton<GameBoardManager>
         }
     }
     //터치 된 타일을 리턴
-    private Tile GetTouchTIle(Vector2 touchPos)
+    private Tile GetTouchTile(Vector2 touchPos)
     {
         // Compares only each tile's col and starting row with the touched cell, using the same
         // mapping as TouchOtherSpace.

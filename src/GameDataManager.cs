@@ -86,8 +86,8 @@ public class GameDataManager : MonoSingleton<GameDataManager>
             // sheet.
             if (song != null)
             {
-                string SongInfo = LocalizingStringManager.Instance.GetSongInfo(songSheet.dataArray[i].ID);
-                SongData songData = new SongData(song, songSheet.dataArray[i].ID, SongInfo, songSheet.dataArray[i].DIFFICULTY, songSheet.dataArray[i].TAGTYPE, songSheet.dataArray[i].UNLOCKTYPE, songSheet.dataArray[i].Price);
+                string songInfo = LocalizingStringManager.Instance.GetSongInfo(songSheet.dataArray[i].ID);
+                SongData songData = new SongData(song, songSheet.dataArray[i].ID, songInfo, songSheet.dataArray[i].DIFFICULTY, songSheet.dataArray[i].TAGTYPE, songSheet.dataArray[i].UNLOCKTYPE, songSheet.dataArray[i].Price);
                 songs.Add(songData.id, songData);
             }
         }

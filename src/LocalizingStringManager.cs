@@ -74,11 +74,11 @@ public class LocalizingStringManager : MonoSingleton<LocalizingStringManager>
 
     public string GetSongName(int id)
     {
-        string[] temp = GetSongInfo(id).Split('-');
+        string[] songInfo = GetSongInfo(id).Split('-');
         // Expects exactly one '-' in the song info: "A - B" gives "B", and any other number of
         // parts gives an empty string.
-        if (temp.Length == 2)
-            return temp[1].Trim();
+        if (songInfo.Length == 2)
+            return songInfo[1].Trim();
         return string.Empty;
     }
 

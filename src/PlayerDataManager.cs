@@ -310,7 +310,7 @@ public class PlayerDataManager : MonoSingleton<PlayerDataManager>
     {
         TileData[] tiles = GameDataManager.Instance.tiles.Values.ToArray<TileData>();
 
-        List<int> songIDList = new List<int>();
+        List<int> tileIDList = new List<int>();
         for(int i=0; i< GameDataManager.Instance.tiles.Count; i++)
         {
             // Candidates are puzzle-unlock tiles whose collected pieces are still below their
@@ -318,7 +318,7 @@ public class PlayerDataManager : MonoSingleton<PlayerDataManager>
             if(tiles[i].unlock == UnlockType.Puzzle && PlayerDataManager.Instance.GetTileCollect(i) < tiles[i].price)
                 if(i != 3)
                 {
-                    songIDList.Add(i);
+                    tileIDList.Add(i);
                 }
                 else
                 {
@@ -326,8 +326,8 @@ public class PlayerDataManager : MonoSingleton<PlayerDataManager>
                 }
         }
 
-        if (songIDList.Count > 0)
-            return songIDList[UnityEngine.Random.Range(0, songIDList.Count)];
+        if (tileIDList.Count > 0)
+            return tileIDList[UnityEngine.Random.Range(0, tileIDList.Count)];
 
         return -1;
     }
@@ -534,13 +534,13 @@ public class PlayerDataManager : MonoSingleton<PlayerDataManager>
 
         // Every year counts as 365 days. An install on day 360 of one year with now day 5 of the
         // next gives 365 - 360 + 5 = 10.
-        int dayGap = now.Year - userData.IntstallTime.Year;
-        if (dayGap == 0)
+        int yearGap = now.Year - userData.IntstallTime.Year;
+        if (yearGap == 0)
             return now.DayOfYear - userData.IntstallTime.DayOfYear;
         else
         {
             int totalDayGap = 0;
-            for(int i=0; i< dayGap; i++)
+            for(int i=0; i< yearGap; i++)
             {
                 if (i == 0)
                     totalDayGap += 365 - userData.IntstallTime.DayOfYear;

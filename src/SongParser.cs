@@ -39,13 +39,13 @@ public class SongParser
 		JsonData songRawData = JsonMapper.ToObject(songJson);
 
 		SetSongData(song, songRawData["header"]);
-		// trackIndex is the track count, so the notes come from the last track; an empty tracks
-		// array leaves the song with no chords or upgrade rows.
-		int trackIndex = songRawData["tracks"].Count;
+		// The notes come from the last track; an empty tracks array leaves the song with no chords
+		// or upgrade rows.
+		int trackCount = songRawData["tracks"].Count;
 		if (songRawData["tracks"].Count > 0)
 		{
 			//와 그냥 보통 보면됨 여러개 track 있는 이유는 신경 안써도됨
-			SetTrackData(song, songRawData["tracks"][trackIndex - 1]["notes"]);
+			SetTrackData(song, songRawData["tracks"][trackCount - 1]["notes"]);
 		}
 		return song;
 	}
@@ -163,12 +163,12 @@ public class SongParser
 		string ppmFastStr = headerData["fast"].ToString();
 		// Each header value must be two comma-separated integers; a missing part or non-numeric
 		// text makes the parsing below throw.
-		string[] tmpSplit1 = ppmSlowStr.Split(','); //분 또 초에 따른 비트수 (4분음표기준)
-		string[] tmpSplit2 = ppmFastStr.Split(',');
-		int slowPpm = int.Parse(tmpSplit1[0]);
-		int slowP = int.Parse(tmpSplit1[1]);
-		int fastPpm = int.Parse(tmpSplit2[0]);
-		int fastP = int.Parse(tmpSplit2[1]);
+		string[] slowSplit = ppmSlowStr.Split(','); //분 또 초에 따른 비트수 (4분음표기준)
+		string[] fastSplit = ppmFastStr.Split(',');
+		int slowPpm = int.Parse(slowSplit[0]);
+		int slowP = int.Parse(slowSplit[1]);
+		int fastPpm = int.Parse(fastSplit[0]);
+		int fastP = int.Parse(fastSplit[1]);
 
 		// Star takes the slow pair and Crown the fast pair, e.g. a slow value of "120,2" gives
 		// slowPpm 120 and slowP 2.
