@@ -26,7 +26,7 @@ public class PopupGameOver : Popup
     /// </summary>
     private IEnumerator remainTimeCoroutine;
 
-    [Header("PopupGameResult")]
+    [Header("PopupGameOver")]
     [SerializeField]
     private TierUI tierUI;
     [SerializeField]

@@ -10,7 +10,7 @@ using DG.Tweening;
 
 public class TileListScroll : DynamicScroll<TileData>
 {    
-    [Header("SongListScroll")]
+    [Header("TileListScroll")]
     [SerializeField] private TileSelectButton tileButtonPrefab;
     [SerializeField] private RectTransform willUpdateTileButtonPrefab;
 
