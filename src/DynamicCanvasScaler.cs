@@ -50,7 +50,7 @@ public class DynamicCanvasScaler : MonoBehaviour
 
         float screenRatio = mWidth / mHeight;
 
-        if ((float)Screen.width / (float)Screen.height > screenRatio)
+        if ((float)Screen.width / Screen.height > screenRatio)
         {
             this.scaler.matchWidthOrHeight = 1;
         }

@@ -121,7 +121,7 @@ public class SongListScroll : DynamicScroll<SongData>
             textEmptyListDesc.gameObject.SetActive(true);
             // The empty-list key is built from the tab name; the Favorite tab looks up
             // Lobby_Tap_Favorite_Empty.
-            LocalizingStringManager.Instance.SetLangValue(textEmptyListDesc, $"Lobby_Tap_{tapType.ToString()}_Empty");
+            LocalizingStringManager.Instance.SetLangValue(textEmptyListDesc, $"Lobby_Tap_{tapType}_Empty");
         }
         else
         {

@@ -21,7 +21,7 @@ public class TileStart : Tile
     {
         this.mode = mode;
         // The key is built from the enum name, for example Game_Mode_Star for ModeType.Star.
-        LocalizingStringManager.Instance.SetLangValue(difficultyText, string.Format("Game_Mode_{0}", mode.type.ToString()));
+        LocalizingStringManager.Instance.SetLangValue(difficultyText, string.Format("Game_Mode_{0}", mode.type));
         // Both sprite arrays are indexed by the enum value, so each needs an entry for every mode
         // in use.
         tileImage.sprite = difficultySprite[(int)mode.type];
